@@ -1,0 +1,16 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+public class Admob : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

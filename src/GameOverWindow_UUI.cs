@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameOverWindow_UUI : IWindow
+{
+	public static GameOverWindow_UUI Sigelton;
+
+    public Text ScoreText;
+	public Text DistanceText;
+	public Text HightScoreText;
+	public Text HitsText;
+
+	public GameObject HitsParent;
+	public HitSlot_UUI HitSlotPrefab;
+	public List<GameObject> CreatedHits;
+
+	public GameObject AchievementParent;
+	public AchievementSlot_UUI AchievementSlotPrefab;
+	public List<GameObject> CreatedAchievements;
+
+	public ScrollRect HitScroll;
+	public ScrollRect AchievementScroll;
+
+	public GameObject DescriptionPanel;
+	public Text DescriptionText;
+
+	public Vector3 DeltaPosition;
+	public GameObject EveryplayButtons;
+	public GameObject NotEveryplayButtons;
+
+    private void Awake()
+    {
+
+		// Static handle to the last instance that ran Awake.
+		Sigelton = this;
+        
+    }
+
+    public void OnEnable()
+    {
+		// Without a level there is no name for the best-score lookup, so the texts keep whatever
+		// they showed before.
+		if (MonoBehaviourSingleton<Level>.Instance == null)
+        {
+			return;
+
+        }
+		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.GAME_OVER;
+        ScoreText.text = MonoBehaviourSingleton<PlayerData>.Instance.Score.ToString();
+		HightScoreText.text = MonoBehaviourSingleton<PlayerData>.Instance.GetBestScore(MonoBehaviourSingleton<Level>.Instance.Name).ToString();
+		HitsText.text = MonoBehaviourSingleton<PlayerData>.Instance.GetHitsCount().ToString();
+
+		// Two decimals, e.g. 12.345 shows as "12.35".
+		DistanceText.text = MonoBehaviourSingleton<PlayerData>.Instance.Distance.ToString("f2");
+
+		
+
+		// Slots from the previous showing are destroyed first; otherwise each reopen would stack
+		// duplicates.
+		foreach (var item in CreatedAchievements)
+		{
+			Destroy(item);
+		}
+		CreatedAchievements = new List<GameObject>();
+
+		if (MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement.Count > 0)
+		{
+			for (int i = 0; i < MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement.Count; i++)
+			{
+				// Set is applied to the prefab, and the clone made next copies that state.
+				AchievementSlotPrefab.Set(MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement[i]);
+				var newCell = (GameObject)Object.Instantiate(AchievementSlotPrefab.gameObject, AchievementParent.transform);
+				// Slots run left to right 90 units apart from x = -130: -130, -40, 50, and so on.
+				newCell.transform.localPosition = new Vector3(-130 + 90 * (CreatedAchievements.Count), 0, 0);
+				newCell.SetActive(true);
+
+				CreatedAchievements.Add(newCell);
+			}
+		}
+
+		foreach (var item in CreatedHits)
+		{
+			Destroy(item);
+		}
+		CreatedHits = new List<GameObject>();
+		for (int i = 0; i < MonoBehaviourSingleton<PlayerData>.Instance.HitData.Count; i++)
+		{
+			for (int j = 0; j < MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data.Count; j++)
+			{
+				// Only parts with a non-zero hit count get a slot; j is passed on as the slot's
+				// index.
+				if (MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Count != 0)
+				{
+					HitSlotPrefab.Set(MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Part, j, MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Count, MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Name);
+					var newCell = (GameObject)Object.Instantiate(HitSlotPrefab.gameObject, HitsParent.transform);
+					newCell.transform.localPosition = new Vector3(-130 + 90* (CreatedHits.Count), 0, 0);
+					newCell.SetActive(true);
+
+					CreatedHits.Add(newCell);
+				}
+			}
+		}
+
+		// Both strips start at their left edge on every showing.
+		HitScroll.horizontalNormalizedPosition = 0;
+		AchievementScroll.horizontalNormalizedPosition = 0;
+
+		HideDescription();
+	}
+
+	public void RefreshPlayer()
+	{
+		// Same reset order as InGameWindow uses when it opens or restarts.
+		MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
+		MonoBehaviourSingleton<Player>.Instance.Prepare();
+		MonoBehaviourSingleton<Level>.Instance.Refresh();
+	}
+
+	public void ShowDescription(string _name, Vector3 _position)
+	{
+		DescriptionText.text = _name;
+		// DeltaPosition is a world-space offset from the hovered slot.
+		DescriptionPanel.transform.position = _position + DeltaPosition;
+		DescriptionPanel.SetActive(true);
+	}
+
+	public void HideDescription()
+	{
+		DescriptionPanel.SetActive(false);
+	}
+
+	public void Update()
+	{
+		if(Input.GetKeyDown(KeyCode.Escape))
+		{
+			RefreshPlayer();
+            MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+		}	
+	}
+
+
+	public void HitsLeft()
+    {
+
+    }
+	public void HitsRight()
+	{
+
+	}
+
+	public void AchivLeft()
+	{
+
+	}
+	public void AchivRight()
+	{
+
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class LocationWindow_UUI : IWindow
+{
+	public GameObject LocationParent;
+	public LocationLine_UUI LocationPrefab;
+	public ScrollRect ScrollPanel;
+
+	private void Start()
+	{
+		int f = 0;
+		foreach (var item in MonoBehaviourSingleton<PlayerData>.Instance.Locations)
+		{
+			// Only locations whose object name contains "LEVEL" (case-sensitive) get a row.
+			if (item.Value.LocationObject.name.Contains("LEVEL"))
+            {
+				// The prefab's Name is set before cloning, so each row copies its own key.
+				LocationPrefab.Name = item.Key;
+				var newCell = (GameObject)Instantiate(LocationPrefab.gameObject, LocationParent.transform);
+				newCell.SetActive(true);
+				f++;
+			}
+		}
+		OnEnable();
+	}
+
+	public void OnEnable()
+	{
+		// Guards let the window open before a player or level exists.
+		if (MonoBehaviourSingleton<Player>.Instance != null)
+		{
+			MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
+		}
+		if (MonoBehaviourSingleton<Level>.Instance != null)
+		{
+			MonoBehaviourSingleton<Level>.Instance.Refresh();
+		}
+		// Registered on every enable, including the explicit call from Start.
+		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.LOCATIONS;
+	}
+
+	public void Update()
+    {
+		if(Input.GetKeyDown(KeyCode.Escape))
+        {
+            MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+		}
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MoveSample : MonoBehaviour
+{
+	void Start()
+	{
+		// Moves 2 units along x and back forever, starting after 0.1 seconds.
+		iTween.MoveBy(gameObject, iTween.Hash("x", 2, "easeType", "easeInOutExpo", "loopType", "pingPong", "delay", .1));
+	}
+}
