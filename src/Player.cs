@@ -31,7 +31,7 @@ public class Player : MonoBehaviourSingleton<Player>
 		this.Rigidbodies.AddRange(this.gameObject.GetComponentsInChildren<Rigidbody>());
 	}
 
-	public void ActivateRagdoll(Rigidbody _target, Transform _point, float _power = 1) {
+	public void ActivateRagdoll(Rigidbody _target = null, Transform _point = null, float _power = 1) {
 		// Rigidbodies is indexed with the collider count, so both lists must have the same length.
 		for (int i = 0; i < this.Colliders.Count; i++) {
 			if (this.Colliders[i] != null) {

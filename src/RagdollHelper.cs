@@ -2,21 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// MAX marks the count and is not a body part.
-/// </summary>
-public enum ERagdollPart
-{
-	HIP,
-	ABDOMEN,
-	LEFT_ARM,
-	RIGHT_ARM,
-	LEFT_LEG,
-	RIGHT_LEG,
-	NECK,
-	MAX
-}
-
 public class RagdollHelper : MonoBehaviour
 {
 	public ERagdollPart Part;
@@ -206,5 +191,10 @@ public class RagdollHelper : MonoBehaviour
 	}
 	
 	public void ChangeScale(bool _isDiscrease) {
+		// Half or double InitScale; a call against the current change takes the part back to
+		// InitScale.
+		int state = _isDiscrease ? -1 : 1;
+		this.ScaleState = this.ScaleState == -state ? 0 : state;
+		this.transform.localScale = this.InitScale * (this.ScaleState == -1 ? 0.5f : this.ScaleState == 1 ? 2f : 1f);
 	}
 }

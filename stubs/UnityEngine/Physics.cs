@@ -1,0 +1,226 @@
+// Stand-in for Unity's physics engine: axis-aligned boxes, gravity and drag, the force modes, joints, contacts, ray and sphere casts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public class Rigidbody : Component
+    {
+        public float mass = 1, drag, angularDrag = 0.05f;
+        public bool useGravity = true, isKinematic;
+        public Vector3 velocity, angularVelocity;
+
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            velocity += mode == ForceMode.Force ? f * Time.deltaTime / mass
+                : mode == ForceMode.Acceleration ? f * Time.deltaTime
+                : mode == ForceMode.Impulse ? f / mass : f;
+        }
+
+        public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f);
+        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) => AddForce(f, mode);
+    }
+
+    /// <summary>One concrete box collider: center and size in the object's space, scaled by its world scale.</summary>
+    public class Collider : Component
+    {
+        public Vector3 center, size = Vector3.one;
+        public bool isTrigger, enabled = true;
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parent)
+                    if (t.GetComponent<Rigidbody>() is Rigidbody r) return r;
+                return null;
+            }
+        }
+
+        internal (Vector3 min, Vector3 max) Box(float grow = 0)
+        {
+            Vector3 c = transform.TransformPoint(center), s = Vector3.Scale(size, transform.lossyScale) / 2;
+            s = new Vector3(Math.Abs(s.x) + grow, Math.Abs(s.y) + grow, Math.Abs(s.z) + grow);
+            return (c - s, c + s);
+        }
+    }
+
+    public class Joint : Component
+    {
+        Rigidbody _connected;
+        Vector3 offset;
+
+        /// <summary>Setting it takes the offset of the connected body in this joint's frame.</summary>
+        public Rigidbody connectedBody
+        {
+            get => _connected;
+            set
+            {
+                _connected = value;
+                if (value != null) offset = Quaternion.Inverse(value.transform.rotation) * (transform.position - value.transform.position);
+            }
+        }
+
+        internal Vector3 OwnPosition => _connected.transform.position + _connected.transform.rotation * offset;
+    }
+
+    public class ContactPoint { public Vector3 point, normal; }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts;
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+    }
+
+    public static class Physics
+    {
+        public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        static IEnumerable<T> Live<T>() where T : Component =>
+            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
+
+        static IEnumerable<Collider> Colliders() => Live<Collider>().Where(c => c.enabled);
+
+        static bool Moving(Rigidbody r) => r != null && !r.isKinematic && r.gameObject.activeInHierarchy;
+
+        internal static void Step(float dt)
+        {
+            foreach (var r in Live<Rigidbody>().Where(r => !r.isKinematic).ToList())
+            {
+                if (r.useGravity) r.velocity += gravity * dt;
+                r.velocity *= Math.Max(0, 1 - r.drag * dt);
+                r.transform.position += r.velocity * dt;
+            }
+
+            var joints = Live<Joint>().Where(j => j.connectedBody != null && j.connectedBody.gameObject.activeInHierarchy).ToList();
+            foreach (var j in joints.Where(j => !Moving(j.GetComponent<Rigidbody>()) && Moving(j.connectedBody)))
+            {
+                var body = j.connectedBody.transform;
+                Vector3 target = body.position + (j.transform.position - j.OwnPosition);
+                j.connectedBody.velocity = (target - body.position) / dt;
+                body.position = target;
+            }
+            foreach (var j in joints)
+            {
+                var own = j.GetComponent<Rigidbody>();
+                if (!Moving(own) || !Moving(j.connectedBody)) continue;
+                var other = j.connectedBody;
+                Vector3 v = (own.velocity * own.mass + other.velocity * other.mass) / (own.mass + other.mass);
+                own.velocity = other.velocity = v;
+                own.transform.position = j.OwnPosition;
+            }
+
+            var cols = Colliders().ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int k = i + 1; k < cols.Count; k++)
+                {
+                    Collider a = cols[i], b = cols[k];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) continue;
+                    if (ra != null && (ra == rb || Joined(ra, rb, joints))) continue;
+                    var (amin, amax) = a.Box();
+                    var (bmin, bmax) = b.Box();
+                    float depth = float.MaxValue;
+                    int axis = 0;
+                    for (int d = 0; d < 3; d++)
+                    {
+                        float o = Math.Min(amax[d], bmax[d]) - Math.Max(amin[d], bmin[d]);
+                        if (o < depth) { depth = o; axis = d; }
+                    }
+                    if (depth < 0) continue;
+                    var pair = (a, b);
+                    now.Add(pair);
+                    Vector3 n = Vector3.zero;
+                    n[axis] = (amin[axis] + amax[axis]) > (bmin[axis] + bmax[axis]) ? 1 : -1;
+                    bool fresh = !touching.Contains(pair);
+                    if (trigger)
+                    {
+                        string m = fresh ? "OnTriggerEnter" : "OnTriggerStay";
+                        a.gameObject.SendMessage(m, b);
+                        b.gameObject.SendMessage(m, a);
+                        continue;
+                    }
+                    if (fresh)
+                    {
+                        Vector3 point = (Vector3.Max(amin, bmin) + Vector3.Min(amax, bmax)) / 2;
+                        Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+                        a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = n } } });
+                        b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
+                    }
+                    bool ma = Moving(ra), mb = Moving(rb);
+                    float share = ma && mb ? depth / 2 : depth;
+                    if (ma) PushOut(ra, n, share);
+                    if (mb) PushOut(rb, -n, share);
+                }
+            foreach (var (a, b) in touching.Except(now).ToList())
+            {
+                bool trigger = a.isTrigger || b.isTrigger;
+                if (a == null || b == null) continue;
+                a.gameObject.SendMessage(trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)b : new Collision { collider = b });
+                b.gameObject.SendMessage(trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)a : new Collision { collider = a });
+            }
+            touching = now;
+        }
+
+        static bool Joined(Rigidbody a, Rigidbody b, List<Joint> joints) =>
+            b != null && joints.Any(j => (j.connectedBody == a && j.GetComponent<Rigidbody>() == b) || (j.connectedBody == b && j.GetComponent<Rigidbody>() == a));
+
+        static void PushOut(Rigidbody r, Vector3 n, float depth)
+        {
+            r.transform.position += n * depth;
+            float into = Vector3.Dot(r.velocity, n);
+            if (into < 0) r.velocity -= n * into;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit) => SphereCast(ray, 0, out hit, float.MaxValue);
+
+        /// <summary>The nearest enabled collider the ray meets, its boxes grown by the radius.</summary>
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance)
+        {
+            hit = default;
+            float best = maxDistance;
+            foreach (var c in Colliders())
+            {
+                var (min, max) = c.Box(radius);
+                float enter = 0, exit = float.MaxValue;
+                int axis = -1;
+                for (int d = 0; d < 3; d++)
+                {
+                    float o = ray.origin[d], dir = ray.direction[d];
+                    if (Math.Abs(dir) < 1e-8f) { if (o < min[d] || o > max[d]) { enter = float.MaxValue; break; } continue; }
+                    float t1 = (min[d] - o) / dir, t2 = (max[d] - o) / dir;
+                    if (t1 > t2) (t1, t2) = (t2, t1);
+                    if (t1 > enter) { enter = t1; axis = d; }
+                    exit = Math.Min(exit, t2);
+                }
+                if (axis < 0 || enter > exit || enter > best) continue;
+                best = enter;
+                Vector3 n = Vector3.zero;
+                n[axis] = ray.direction[axis] > 0 ? -1 : 1;
+                hit = new RaycastHit { collider = c, distance = enter, normal = n, point = ray.GetPoint(enter) - n * radius };
+            }
+            return hit.collider != null;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            return Colliders().Where(c =>
+            {
+                var (min, max) = c.Box();
+                Vector3 p = Vector3.Max(min, Vector3.Min(max, position));
+                return Vector3.Distance(p, position) <= radius;
+            }).ToArray();
+        }
+    }
+}
