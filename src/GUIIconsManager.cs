@@ -28,6 +28,7 @@ public class GUIIconsManager : MonoBehaviourSingleton<GUIIconsManager>
 
     public void Start()
     {
+        _msgColor = MessageText.color;
         RestoreIcons();
     }
 

@@ -142,19 +142,25 @@ public class GameOverWindow_UUI : IWindow
 
 	public void HitsLeft()
     {
-
+		Scroll(HitScroll, CreatedHits.Count, -1);
     }
 	public void HitsRight()
 	{
-
+		Scroll(HitScroll, CreatedHits.Count, 1);
 	}
 
 	public void AchivLeft()
 	{
-
+		Scroll(AchievementScroll, CreatedAchievements.Count, -1);
 	}
 	public void AchivRight()
 	{
+		Scroll(AchievementScroll, CreatedAchievements.Count, 1);
+	}
 
+	// One slot per press, held in 0..1.
+	void Scroll(ScrollRect _scroll, int _slots, int _step)
+	{
+		_scroll.horizontalNormalizedPosition = Mathf.Clamp01(_scroll.horizontalNormalizedPosition + _step / (float)_slots);
 	}
 }

@@ -199,6 +199,8 @@ public class PlayerData : MonoBehaviourSingleton<PlayerData>
                 AddAchievementHit(HitData[(int)_part].Data[i].Achievement);
                 // Every scored hit also counts toward GET_HITS_BY_FLY, whatever the part.
                 MonoBehaviourSingleton<PlayerData>.Instance.AddAchievementHit(EAchievementType.GET_HITS_BY_FLY);
+                MonoBehaviourSingleton<GUIIconsManager>.Instance.AddIcon(_part, i);
+                MonoBehaviourSingleton<GUIIconsManager>.Instance.AddMessage(HitData[(int)_part].Data[i].HitText);
                 Source.PlayOneShot(RandomHitClips[UnityEngine.Random.Range(0, RandomHitClips.Length)]);
                 return true;
             }
