@@ -111,7 +111,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Finds a message by name, public or private, most derived type first.</summary>
-        internal static MethodInfo Find(Type type, string name)
+        public static MethodInfo Find(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -182,7 +182,8 @@ namespace UnityEngine
             }
         }
 
-        static void Each(string message)
+        /// <summary>A message to every started behaviour on an active object.</summary>
+        public static void Each(string message)
         {
             foreach (var b in Behaviours.ToList())
                 if (b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Call(b, message);

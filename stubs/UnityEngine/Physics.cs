@@ -138,7 +138,7 @@ namespace UnityEngine
                         float o = Math.Min(amax[d], bmax[d]) - Math.Max(amin[d], bmin[d]);
                         if (o < depth) { depth = o; axis = d; }
                     }
-                    if (depth < 0) continue;
+                    if (depth <= 0) continue;
                     var pair = (a, b);
                     now.Add(pair);
                     Vector3 n = Vector3.zero;

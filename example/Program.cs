@@ -1,0 +1,83 @@
+// The host: starts the scene, runs the frames and reads typed commands in place of touches and button presses.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Start();
+        string line;
+        while (Application.isPlaying && (line = Console.ReadLine()) != null) Execute(line);
+        if (Application.isPlaying) Execute("quit");
+    }
+
+    /// <summary>Builds the scene, starts it and runs its first frame.</summary>
+    public static void Start()
+    {
+        Scene.Build();
+        Engine.Start();
+        Engine.Frame();
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>One command, then one frame.</summary>
+    public static void Execute(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "wait": Engine.Run(Number(words[1])); break;
+            case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); break;
+            case "mouse": Input.SetMouse(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
+            case "down": Input.SetButton(true); break;
+            case "up": Input.SetButton(false); break;
+            case "touch": Input.SetTouches(Enumerable.Range(0, (words.Length - 1) / 2).Select(i => new Vector2(Number(words[1 + 2 * i]), Number(words[2 + 2 * i]))).ToArray()); break;
+            case "click": GUILayout.Click(line.Substring(6)); Engine.Each("OnGUI"); break;
+            case "screen": Screen(); break;
+            case "quit": Application.Quit(); return;
+            default: Send(words); break;
+        }
+        if (Application.isPlaying) Engine.Frame();
+    }
+
+    /// <summary>OBJECT[#N] METHOD [ARG]: the message to the N-th active object of that name, ARG turned into the parameter's type.</summary>
+    static void Send(string[] words)
+    {
+        var target = words[0].Split('#');
+        int n = target.Length > 1 ? int.Parse(target[1]) : 1;
+        var go = Engine.Objects.Where(g => g.activeInHierarchy && g.name == target[0]).Skip(n - 1).FirstOrDefault();
+        var method = go?.GetComponentsInChildren<MonoBehaviour>().Where(b => b.gameObject == go)
+            .Select(b => Engine.Find(b.GetType(), words.Length > 1 ? words[1] : "")).FirstOrDefault(m => m != null);
+        if (method == null)
+        {
+            Debug.Log("No such object or method: " + string.Join(" ", words));
+            return;
+        }
+        var parameter = method.GetParameters().FirstOrDefault()?.ParameterType;
+        object arg = null;
+        if (parameter != null && words.Length > 2)
+            arg = parameter.IsEnum ? Enum.Parse(parameter, words[2], true) : Convert.ChangeType(string.Join(" ", words.Skip(2)), parameter, CultureInfo.InvariantCulture);
+        go.SendMessage(words[1], arg);
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    /// <summary>Every Text and Image on active objects, then what OnGUI draws.</summary>
+    static void Screen()
+    {
+        foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy))
+        {
+            foreach (var text in go.GetComponentsInChildren<Text>().Where(t => t.gameObject == go))
+                Console.WriteLine(Path(go.transform) + ": " + text.text.Replace("\n", " "));
+            foreach (var image in go.GetComponentsInChildren<Image>().Where(i => i.gameObject == go))
+                Console.WriteLine($"{Path(go.transform)}: [{(image.sprite == null ? "" : image.sprite.name)}] fill {image.fillAmount:F2} alpha {image.color.a:F2}");
+        }
+        Engine.Each("OnGUI");
+    }
+}
