@@ -314,7 +314,7 @@ public static class Scene
         Box("Increaser", root, new Vector3(6, 1.3f, 7), Vector3.one, true).AddComponent<Increaser>();
         Box("Dicreaser", root, new Vector3(9, 1, 7), Vector3.one, true).AddComponent<Dicreaser>();
 
-        Ride<HarryMetla>("Broom", root, new Vector3(-9, 1, 16), new Vector3(-9, 1, 24));
+        Ride<HarryMetla>("Broom", root, new Vector3(-15, 1, 3), new Vector3(-15, 1, 12));
         Ride<SparrowLift>("Sparrow", root, new Vector3(-12, 1, 3), new Vector3(-12, 1, 12));
 
         Add<Rain>(Make("Rain", root, new Vector3(12, 5, 3)), r => { r.ItemPrefab = drop; r.X = 2; r.Z = 2; r.MaxCount = 5; r.TimeToGenerate = 0.5f; });

@@ -152,7 +152,7 @@ public class Level : MonoBehaviourSingleton<Level>
 	{
 		// Listeners such as lifts reset before the ragdoll drag is applied.
 		OnChangeSystem.Invoke();
-		// Covers parts 0 to 5 only, HIP through RIGHT_LEG; NECK keeps its own drag.
+		// Covers parts 0 to 5, HEAD through HIP, through the first helper of each part.
 		for (int i = 0; i < 6; i++)
 		{
 			RagdollHelper helper = RagdollHelper.GetHelper((ERagdollPart)i);

@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The one scene of the run, as the example builds it, with PlayerPrefs in a temporary file.</summary>
+public static class Game
+{
+    static Game()
+    {
+        PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "ragdoll-tests-" + Guid.NewGuid() + ".txt");
+        Program.Start();
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public static string Do(params string[] lines)
+    {
+        var old = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { foreach (var line in lines) Program.Execute(line); }
+        finally { Console.SetOut(old); }
+        return output.ToString();
+    }
+
+    public static GameObject Named(string name) => Engine.Objects.First(g => g.activeInHierarchy && g.name == name);
+    public static RagdollHelper Part(ERagdollPart part) => RagdollHelper.GetHelper(part);
+
+    /// <summary>Back to the main menu, as Escape in game does.</summary>
+    public static void Menu()
+    {
+        if (WindowsManager_UUI.Instance.CurrentWindow == EWindowType.IN_GAME) Do("key Escape");
+        PlayerData.IsPlaying = false;
+        Do("Canvas ChangeWindow MAIN", "wait 0.1");
+    }
+
+    /// <summary>Opens the game and throws with Play.</summary>
+    public static void Throw()
+    {
+        Menu();
+        Do("Canvas ChangeWindow IN_GAME", "wait 0.5", "InGame StartGame");
+    }
+
+    /// <summary>A thrown body put with its part at a point, every part moving at one velocity.</summary>
+    public static void Fly(ERagdollPart part, Vector3 at, Vector3 velocity)
+    {
+        Throw();
+        Player.CachedTransform.position += at - Part(part).transform.position;
+        foreach (var body in Player.Instance.Rigidbodies) body.velocity = velocity;
+    }
+
+    /// <summary>The level's item of that name.</summary>
+    public static T Item<T>(string name) where T : Component =>
+        Level.Instance.GetComponentsInChildren<T>().First(c => c.name == name);
+
+    /// <summary>A run of the example as its own process, with its own home for its saved progress.</summary>
+    public static string Example(string home, params string[] lines)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["HOME"] = home;
+        using var process = Process.Start(start);
+        process.StandardInput.Write(string.Join("\n", lines) + "\n");
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output;
+    }
+}
