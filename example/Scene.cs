@@ -317,8 +317,8 @@ public static class Scene
         Ride<HarryMetla>("Broom", root, new Vector3(-15, 1, 3), new Vector3(-15, 1, 12));
         Ride<SparrowLift>("Sparrow", root, new Vector3(-12, 1, 3), new Vector3(-12, 1, 12));
 
-        Add<Rain>(Make("Rain", root, new Vector3(12, 5, 3)), r => { r.ItemPrefab = drop; r.X = 2; r.Z = 2; r.MaxCount = 5; r.TimeToGenerate = 0.5f; });
-        var ball = Box("Ball", root, new Vector3(12, 0.5f, 9), new Vector3(0.5f, 0.5f, 0.5f));
+        Add<Rain>(Make("Rain", root, new Vector3(12, 5, 3)), r => { r.ItemPrefab = drop; r.X = 2; r.Z = 2; r.MaxCount = 3; r.TimeToGenerate = 0.3f; });
+        var ball = Box("Ball", root, new Vector3(12, 0.25f, 9), new Vector3(0.5f, 0.5f, 0.5f));
         Add<Rigidbody>(ball, b => b.drag = 0.5f);
         Add<Refresher>(ball, r => r.InitForce = new Vector3(0, 0, 1));
 

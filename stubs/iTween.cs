@@ -1,6 +1,7 @@
 // Stand-in for the iTween plug-in: MoveTo along a path, MoveBy, RotateTo, RotateBy, with delay, loops and oncomplete; easings run linear.
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -29,8 +30,7 @@ public class iTween : MonoBehaviour
     /// <summary>Ends every tween on the object.</summary>
     public static void Stop(GameObject target)
     {
-        foreach (var t in target.GetComponentsInChildren<iTween>())
-            if (t.gameObject == target) Destroy(t);
+        foreach (var t in target.components.OfType<iTween>().ToList()) Destroy(t);
     }
 
     static void Launch(GameObject target, Hashtable args, string kind)

@@ -24,6 +24,7 @@ public static class Game
         Console.SetOut(output);
         try { foreach (var line in lines) Program.Execute(line); }
         finally { Console.SetOut(old); }
+        Assert.DoesNotContain("Exception:", output.ToString());
         return output.ToString();
     }
 

@@ -12,6 +12,8 @@ public class GameTests
     static WindowsManager_UUI Windows => WindowsManager_UUI.Instance;
     static InGameWindow_UUI InGame => Windows.Windows.OfType<InGameWindow_UUI>().Single();
 
+    public GameTests() => Menu();
+
     static Vector3 OnScreen(Vector3 p)
     {
         var camera = Camera.main.transform;
@@ -29,7 +31,6 @@ public class GameTests
     [Fact]
     public void Start_ShowsTheMainMenuOnTheCurrentLevelWithTheCameraOnThePlayer()
     {
-        Menu();
         Assert.Equal(EWindowType.MAIN, Windows.CurrentWindow);
         Assert.True(Data.IsInitialized);
         Assert.Equal(Data.CurrentLocation, Level.Instance.Name);
@@ -42,7 +43,6 @@ public class GameTests
     [Fact]
     public void Windows_OpenThroughTheManagerAndEscapeGoesBack()
     {
-        Menu();
         foreach (var type in new[] { EWindowType.IN_GAME, EWindowType.LOCATIONS, EWindowType.ACHIVEMENTS })
         {
             Do("Canvas ChangeWindow " + type, "wait 0.1");
@@ -71,7 +71,6 @@ public class GameTests
     [Fact]
     public void Aim_PressOnAPartAimsThereAndElsewhereTurnsOrZoomsTheCamera()
     {
-        Menu();
         Do("Canvas ChangeWindow IN_GAME", "wait 1");
         var hip = Part(ERagdollPart.HIP);
         var pixel = OnScreen(hip.transform.position);
@@ -90,13 +89,11 @@ public class GameTests
         Do("touch 440 1700 640 1700", "down", "touch 390 1700 690 1700", "touch 340 1700 740 1700", "up", "touch");
         Assert.Equal(10, camera.Distance);
         camera.Distance = 5;
-        Menu();
     }
 
     [Fact]
     public void Throw_PlayLaunchesWithTheFillsChargeAndRestartsDuringARound()
     {
-        Menu();
         Do("Canvas ChangeWindow IN_GAME", "wait 0.7");
         float fill = InGame.Fill.fillAmount;
         float before = Player.Instance.Rigidbodies.Sum(r => r.velocity.z);
@@ -110,7 +107,6 @@ public class GameTests
         Assert.Equal(Level.Instance.PlayerPosition.position, Player.CachedTransform.position);
         Assert.True(InGame.PlayButton.activeSelf);
         Assert.All(Player.Instance.Rigidbodies, r => Assert.True(r.isKinematic));
-        Menu();
     }
 
     [Fact]
@@ -132,20 +128,17 @@ public class GameTests
         Assert.Equal(0, icons.MessageText.color.a);
         Assert.Equal("Score: " + Data.Score, InGame.ScoreText.text);
         Assert.StartsWith("Speed:\n", InGame.SpeedText.text);
-        Menu();
     }
 
     [Fact]
     public void RoundEnd_StopsTheBodyKeepsTheBestScoreAndShowsGameOver()
     {
-        Menu();
         int before = Data.GetBestScore(Level.Instance.Name);
         PlayRound();
         Assert.Equal(EWindowType.GAME_OVER, Windows.CurrentWindow);
         Assert.False(PlayerData.IsPlaying);
         Assert.All(Player.Instance.Rigidbodies, r => Assert.True(r.isKinematic));
         Assert.Equal(Math.Max(before, Data.Score), Data.GetBestScore(Level.Instance.Name));
-        Menu();
     }
 
     [Fact]
@@ -179,17 +172,18 @@ public class GameTests
     [Fact]
     public void Achievements_HitsRaiseTiersAndTheWindowListsThem()
     {
-        Menu();
         var legs = Data.GetAchievement(EAchievementType.DAMAGE_LEG);
-        int level = legs.Level;
-        while (legs.Level == level) Data.Hit(ERagdollPart.LEG, 3);
+        legs.Level = 0;
+        foreach (var tier in legs.Data) tier.CurrentCount = 0;
+        Data.Hit(ERagdollPart.LEG, 3);
+        Data.Hit(ERagdollPart.LEG, 3);
+        Assert.Equal(1, legs.Level);
         Do("Canvas ChangeWindow ACHIVEMENTS", "wait 0.1");
         var rows = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AchievementLine_UUI>()).Where(r => r != null).ToList();
         Assert.Equal(Data.Achievements.Length, rows.Count);
         var row = rows.Single(r => r.Type == EAchievementType.DAMAGE_LEG);
-        var tier = Data.GetData(EAchievementType.DAMAGE_LEG);
-        Assert.Equal(legs.Level == -1 ? "COMPLETE" : tier.CurrentCount + "/" + tier.NeedCount, row.CountText.text);
-        Assert.Equal("DAMAGE_LEG_" + (legs.Level == -1 ? legs.Data.Length - 1 : legs.Level - 1), row.Icon.sprite.name);
+        Assert.Equal("1/5", row.CountText.text);
+        Assert.Equal("DAMAGE_LEG_0", row.Icon.sprite.name);
         Assert.Equal(legs.GetDescription(0), row.NameText.text);
         Assert.Contains(rows, r => r.Icon.sprite.name == "LOCK");
         Do("key Escape");
@@ -198,7 +192,6 @@ public class GameTests
     [Fact]
     public void Locations_ListTheLevelsAndSelectBuildsOne()
     {
-        Menu();
         Do("Canvas ChangeWindow LOCATIONS", "wait 0.1");
         var rows = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<LocationLine_UUI>()).Where(r => r != null).ToList();
         Assert.Equal(new[] { "LEVEL_01", "LEVEL_02" }, rows.Select(r => r.Name));

@@ -101,8 +101,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        /// <summary>Not sent to an inactive object, as in Unity.</summary>
         public void SendMessage(string methodName, object value = null)
         {
+            if (!activeInHierarchy) return;
             foreach (var b in components.OfType<MonoBehaviour>().ToList()) Engine.Call(b, methodName, value);
         }
     }
