@@ -162,9 +162,6 @@ namespace UnityEngine
             ls = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
-
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, RightArrow, LeftArrow, UpArrow, DownArrow, Space, Return, S }
+    public enum KeyCode { None, Escape, RightArrow, S }
 
     public struct Touch { public Vector2 position; }
 
