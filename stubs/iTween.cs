@@ -12,7 +12,7 @@ public class iTween : MonoBehaviour
     Hashtable args;
     string kind;
     Vector3[] points;
-    float duration, elapsed;
+    float duration, elapsed, length;
     bool begun, backward;
 
     public static Hashtable Hash(params object[] args)
@@ -58,7 +58,7 @@ public class iTween : MonoBehaviour
                 points = new[] { angles, angles + new Vector3(Turn(d.x), Turn(d.y), Turn(d.z)) };
                 break;
         }
-        float length = 0;
+        length = 0;
         for (int i = 1; i < points.Length; i++) length += Vector3.Distance(points[i - 1], points[i]);
         duration = args.ContainsKey("speed") ? length / Number("speed", 1) : Number("time", 1);
     }
@@ -92,9 +92,7 @@ public class iTween : MonoBehaviour
     /// <summary>Puts the object at fraction f of the way, by length along the points.</summary>
     void Apply(float f)
     {
-        float total = 0;
-        for (int i = 1; i < points.Length; i++) total += Vector3.Distance(points[i - 1], points[i]);
-        float left = f * total;
+        float left = f * length;
         Vector3 at = points[points.Length - 1], dir = Vector3.zero;
         for (int i = 1; i < points.Length; i++)
         {
