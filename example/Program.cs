@@ -30,18 +30,25 @@ public static class Program
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
-        switch (words[0])
+        try
         {
-            case "wait": Engine.Run(Number(words[1])); break;
-            case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); break;
-            case "mouse": Input.SetMouse(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
-            case "down": Input.SetButton(true); break;
-            case "up": Input.SetButton(false); break;
-            case "touch": Input.SetTouches(Enumerable.Range(0, (words.Length - 1) / 2).Select(i => new Vector2(Number(words[1 + 2 * i]), Number(words[2 + 2 * i]))).ToArray()); break;
-            case "click": GUILayout.Click(line.Substring(6)); Engine.Each("OnGUI"); break;
-            case "screen": Screen(); break;
-            case "quit": Application.Quit(); return;
-            default: Send(words); break;
+            switch (words[0])
+            {
+                case "wait": Engine.Run(Number(words[1])); break;
+                case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); break;
+                case "mouse": Input.SetMouse(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
+                case "down": Input.SetButton(true); break;
+                case "up": Input.SetButton(false); break;
+                case "touch": Input.SetTouches(Enumerable.Range(0, (words.Length - 1) / 2).Select(i => new Vector2(Number(words[1 + 2 * i]), Number(words[2 + 2 * i]))).ToArray()); break;
+                case "click": GUILayout.Click(line.Substring(6)); Engine.Each("OnGUI"); break;
+                case "screen": Screen(); break;
+                case "quit": Application.Quit(); return;
+                default: Send(words); break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+        {
+            Debug.Log("Not understood: " + line);
         }
         if (Application.isPlaying) Engine.Frame();
     }
@@ -68,15 +75,17 @@ public static class Program
 
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
-    /// <summary>Every Text and Image on active objects, then what OnGUI draws.</summary>
+    /// <summary>Every shown Text, Image and ScrollRect on active objects, then what OnGUI draws.</summary>
     static void Screen()
     {
         foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy))
         {
-            foreach (var text in go.GetComponentsInChildren<Text>().Where(t => t.gameObject == go))
+            foreach (var text in go.GetComponentsInChildren<Text>().Where(t => t.gameObject == go && t.color.a > 0))
                 Console.WriteLine(Path(go.transform) + ": " + text.text.Replace("\n", " "));
             foreach (var image in go.GetComponentsInChildren<Image>().Where(i => i.gameObject == go))
                 Console.WriteLine($"{Path(go.transform)}: [{(image.sprite == null ? "" : image.sprite.name)}] fill {image.fillAmount:F2} alpha {image.color.a:F2}");
+            foreach (var scroll in go.GetComponentsInChildren<ScrollRect>().Where(r => r.gameObject == go))
+                Console.WriteLine($"{Path(go.transform)}: scroll {scroll.horizontalNormalizedPosition:F2}");
         }
         Engine.Each("OnGUI");
     }

@@ -156,8 +156,8 @@ public static class Scene
             return w;
         }
 
-        Window<MainMenuWindow_UUI>("MainMenu", EWindowType.MAIN);
-        Label("Title", canvas.transform, "Main menu").gameObject.AddComponent<FontUpdater>();
+        var menu = Window<MainMenuWindow_UUI>("MainMenu", EWindowType.MAIN);
+        Label("Title", menu.transform, "Main menu").gameObject.AddComponent<FontUpdater>();
 
         var game = Window<InGameWindow_UUI>("InGame", EWindowType.IN_GAME);
         game.Fill = Picture("Fill", game.transform);

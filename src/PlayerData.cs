@@ -383,6 +383,7 @@ public class PlayerData : MonoBehaviourSingleton<PlayerData>
 
         Multiplier = 1;
         _hitScore = 0;
+        _distance = 0;
         _distanceScore = 0;
 
         LastPosition = Player.CachedTransform.position;

@@ -84,7 +84,13 @@ public static class OneSignal
     public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
     public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-    public static OSInFocusDisplayOption inFocusDisplayType;
+    static OSInFocusDisplayOption inFocus;
+
+    public static OSInFocusDisplayOption inFocusDisplayType
+    {
+        get => inFocus;
+        set { inFocus = value; Debug.Log("OneSignal in focus: " + value); }
+    }
 
     public static Builder StartInit(string appId) => new Builder { appId = appId };
 

@@ -14,6 +14,8 @@ public class iTween : MonoBehaviour
     Vector3[] points;
     float duration, elapsed, length;
     bool begun, backward;
+    /// <summary>Summed frame times fall short of round figures (50 x 0.02f &lt; 1): a time this close counts as reached.</summary>
+    const float Epsilon = 1e-4f;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -70,12 +72,12 @@ public class iTween : MonoBehaviour
         elapsed += Time.deltaTime;
         if (!begun)
         {
-            if (elapsed < Number("delay", 0)) return;
+            if (elapsed < Number("delay", 0) - Epsilon) return;
             begun = true;
             elapsed = 0;
             Begin();
         }
-        float f = duration <= 0 ? 1 : Mathf.Clamp01(elapsed / duration);
+        float f = elapsed >= duration - Epsilon ? 1 : elapsed / duration;
         Apply(backward ? 1 - f : f);
         if (f < 1) return;
         if (Loop == LoopType.none)

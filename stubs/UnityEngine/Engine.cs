@@ -130,11 +130,18 @@ namespace UnityEngine
                 if (name == "Start" && result is IEnumerator e) StartCoroutine(b, e);
                 return result;
             }
-            catch (TargetInvocationException ex)
+            catch (Exception ex)
             {
-                Debug.Log("Exception: " + ex.InnerException);
+                LogError(ex);
                 return null;
             }
+        }
+
+        /// <summary>As Unity logs an exception thrown in a script: one error line, type and message.</summary>
+        static void LogError(Exception ex)
+        {
+            if (ex is TargetInvocationException t) ex = t.InnerException;
+            Debug.Log("Error: " + ex.GetType().Name + ": " + ex.Message);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -153,7 +160,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception ex) { Debug.Log("Exception: " + ex); more = false; co.stack.Clear(); }
+                catch (Exception ex) { LogError(ex); more = false; co.stack.Clear(); }
                 if (!more)
                 {
                     if (co.stack.Count > 0) co.stack.Pop();
