@@ -17,10 +17,10 @@ public class HarryMetla : MonoBehaviour
     public GameObject Effect;
 
     /// <summary>
-    /// The pose is recaptured on every enable. Refresh is subscribed to level changes only while
-    /// the object is enabled.
+    /// The pose is captured once. Refresh stays subscribed to level changes until the object is
+    /// destroyed, so every level reset brings it back.
     /// </summary>
-    public void OnEnable()
+    public void Start()
     {
         IsUsed = false;
         PlayerData.IsPauseMagnitude = false;
@@ -30,7 +30,7 @@ public class HarryMetla : MonoBehaviour
         Level.OnChangeSystem += Refresh;
     }
 
-    public void OnDisable()
+    public void OnDestroy()
     {
         Level.OnChangeSystem -= Refresh;
     }

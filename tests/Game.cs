@@ -54,6 +54,18 @@ public static class Game
         foreach (var body in Player.Instance.Rigidbodies) body.velocity = velocity;
     }
 
+    /// <summary>
+    /// A thrown body with its part 0.8 m short of the item's centre on the spawn's side, at that height, moving at
+    /// that speed toward it along the axis it faces the spawn on; returns that axis.
+    /// </summary>
+    public static Vector3 FlyAt(ERagdollPart part, Component item, float height, float speed)
+    {
+        Vector3 at = item.transform.position;
+        Vector3 axis = Math.Abs(at.x) > Math.Abs(at.z) ? new Vector3(Math.Sign(at.x), 0, 0) : new Vector3(0, 0, Math.Sign(at.z));
+        Fly(part, new Vector3(at.x, height, at.z) - axis * 0.8f, axis * speed);
+        return axis;
+    }
+
     /// <summary>The level's item of that name.</summary>
     public static T Item<T>(string name) where T : Component =>
         Level.Instance.GetComponentsInChildren<T>().First(c => c.name == name);

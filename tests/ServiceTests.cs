@@ -115,11 +115,11 @@ public class ServiceTests
         var mover = new GameObject("MoveSample", typeof(MoveSample));
         var rotator = new GameObject("RotateSample", typeof(RotateSample));
         var info = new GameObject("SampleInfo", typeof(SampleInfo));
-        Do("wait 1.1");
-        Assert.Equal(2, mover.transform.position.x, 1);
+        Do("wait 1.08");
+        Assert.Equal(2, mover.transform.position.x, 3);
         Assert.InRange(rotator.transform.localEulerAngles.x, 0.7f * 90 - 3, 0.7f * 90 + 3);
-        Do("wait 1");
-        Assert.Equal(0, mover.transform.position.x, 1);
+        Do("wait 0.98");
+        Assert.Equal(0, mover.transform.position.x, 3);
         Assert.Contains("[http://itween.pixelplacement.com]", Do("screen"));
         Assert.Contains("OpenURL http://itween.pixelplacement.com", Do("click http://itween.pixelplacement.com"));
         foreach (var go in new[] { mover, rotator, info }) UnityEngine.Object.Destroy(go);

@@ -199,12 +199,17 @@ namespace UnityEngine
         /// <summary>One frame: Starts due, FixedUpdate and the physics step, Update, Invokes and coroutines, LateUpdate.</summary>
         public static void Frame()
         {
-            foreach (var b in Behaviours.ToList())
-                if (!b.started && b.awoken && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
+            // A behaviour enabled by another's Start also starts on this frame, before any Update.
+            for (bool due = true; due;)
+            {
+                due = false;
+                foreach (var b in Behaviours.ToList())
+                    if (!b.started && b.awoken && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
+                    {
+                        b.started = due = true;
+                        Call(b, "Start");
+                    }
+            }
             Each("FixedUpdate");
             Physics.Step(FrameTime);
             Each("Update");

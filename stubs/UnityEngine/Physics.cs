@@ -10,8 +10,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float mass = 1, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic;
+        public bool useGravity = true;
         public Vector3 velocity, angularVelocity;
+        bool kinematic;
+
+        /// <summary>A kinematic body has no velocity of its own: setting it clears both.</summary>
+        public bool isKinematic
+        {
+            get => kinematic;
+            set { kinematic = value; if (value) velocity = angularVelocity = Vector3.zero; }
+        }
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
@@ -94,11 +102,12 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            var from = Live<Rigidbody>().ToDictionary(r => r, r => r.transform.position);
             foreach (var r in Live<Rigidbody>().Where(r => !r.isKinematic).ToList())
             {
                 if (r.useGravity) r.velocity += gravity * dt;
                 r.velocity *= Math.Max(0, 1 - r.drag * dt);
-                r.transform.position += r.velocity * dt;
+                Move(r, r.velocity * dt);
             }
 
             var joints = Live<Joint>().Where(j => j.connectedBody != null && j.connectedBody.gameObject.activeInHierarchy).ToList();
@@ -107,20 +116,33 @@ namespace UnityEngine
                 var body = j.connectedBody.transform;
                 Vector3 target = body.position + (j.transform.position - j.OwnPosition);
                 j.connectedBody.velocity = (target - body.position) / dt;
-                body.position = target;
+                Move(j.connectedBody, target - body.position);
+            }
+            var groups = Groups(joints);
+            // A jointed group moves as one: each body takes the group's mass-weighted mean velocity.
+            foreach (var group in groups.Values.Distinct())
+            {
+                Vector3 momentum = Vector3.zero;
+                foreach (var r in group) momentum += r.velocity * r.mass;
+                foreach (var r in group) r.velocity = momentum / group.Sum(b => b.mass);
             }
             foreach (var j in joints)
             {
                 var own = j.GetComponent<Rigidbody>();
-                if (!Moving(own) || !Moving(j.connectedBody)) continue;
-                var other = j.connectedBody;
-                Vector3 v = (own.velocity * own.mass + other.velocity * other.mass) / (own.mass + other.mass);
-                own.velocity = other.velocity = v;
-                own.transform.position = j.OwnPosition;
+                if (Moving(own) && Moving(j.connectedBody)) Move(own, j.OwnPosition - own.transform.position);
             }
 
+            (Vector3 min, Vector3 max) Before(Collider c)
+            {
+                var (min, max) = c.Box();
+                var r = c.attachedRigidbody;
+                Vector3 moved = r != null && from.TryGetValue(r, out var p) ? r.transform.position - p : Vector3.zero;
+                return (min - moved, max - moved);
+            }
+            List<Rigidbody> Group(Rigidbody r) => groups.TryGetValue(r, out var g) ? g : new List<Rigidbody> { r };
             var cols = Colliders().ToList();
             var now = new HashSet<(Collider, Collider)>();
+            var solid = new List<(Collider a, Collider b, int axis, Vector3 n)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int k = i + 1; k < cols.Count; k++)
                 {
@@ -128,21 +150,31 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) continue;
-                    if (ra != null && (ra == rb || Joined(ra, rb, joints))) continue;
+                    if (ra != null && Group(ra).Contains(rb)) continue;
                     var (amin, amax) = a.Box();
                     var (bmin, bmax) = b.Box();
+                    var (pamin, pamax) = Before(a);
+                    var (pbmin, pbmax) = Before(b);
                     float depth = float.MaxValue;
-                    int axis = 0;
+                    int axis = -1;
+                    bool apart = false;
                     for (int d = 0; d < 3; d++)
                     {
                         float o = Math.Min(amax[d], bmax[d]) - Math.Max(amin[d], bmin[d]);
-                        if (o < depth) { depth = o; axis = d; }
+                        bool was = Math.Min(pamax[d], pbmax[d]) <= Math.Max(pamin[d], pbmin[d]);
+                        // The axis of least overlap among those the two were apart on before this step, if any.
+                        if (axis < 0 || (was && !apart) || (was == apart && o < Math.Min(amax[axis], bmax[axis]) - Math.Max(amin[axis], bmin[axis])))
+                        {
+                            axis = d;
+                            apart = was;
+                        }
+                        depth = Math.Min(depth, o);
                     }
                     if (depth <= 0) continue;
                     var pair = (a, b);
                     now.Add(pair);
                     Vector3 n = Vector3.zero;
-                    n[axis] = (amin[axis] + amax[axis]) > (bmin[axis] + bmax[axis]) ? 1 : -1;
+                    n[axis] = (pamin[axis] + pamax[axis]) > (pbmin[axis] + pbmax[axis]) ? 1 : -1;
                     bool fresh = !touching.Contains(pair);
                     if (trigger)
                     {
@@ -158,11 +190,24 @@ namespace UnityEngine
                         a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = n } } });
                         b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
                     }
-                    bool ma = Moving(ra), mb = Moving(rb);
-                    float share = ma && mb ? depth / 2 : depth;
-                    if (ma) PushOut(ra, n, share);
-                    if (mb) PushOut(rb, -n, share);
+                    solid.Add((a, b, axis, n));
                 }
+            // After every contact is reported: what still overlaps is pushed apart, each jointed group as one.
+            foreach (var (a, b, axis, n) in solid)
+            {
+                if (!a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
+                var (amin, amax) = a.Box();
+                var (bmin, bmax) = b.Box();
+                float depth = float.MaxValue;
+                for (int d = 0; d < 3; d++) depth = Math.Min(depth, Math.Min(amax[d], bmax[d]) - Math.Max(amin[d], bmin[d]));
+                if (depth <= 0) continue;
+                depth = Math.Min(amax[axis], bmax[axis]) - Math.Max(amin[axis], bmin[axis]);
+                Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                bool ma = Moving(ra), mb = Moving(rb);
+                float share = ma && mb ? depth / 2 : depth;
+                if (ma) PushOut(Group(ra), n, share);
+                if (mb) PushOut(Group(rb), -n, share);
+            }
             foreach (var (a, b) in touching.Except(now).ToList())
             {
                 bool trigger = a.isTrigger || b.isTrigger;
@@ -173,14 +218,37 @@ namespace UnityEngine
             touching = now;
         }
 
-        static bool Joined(Rigidbody a, Rigidbody b, List<Joint> joints) =>
-            b != null && joints.Any(j => (j.connectedBody == a && j.GetComponent<Rigidbody>() == b) || (j.connectedBody == b && j.GetComponent<Rigidbody>() == a));
-
-        static void PushOut(Rigidbody r, Vector3 n, float depth)
+        /// <summary>Moving bodies joined, through joints between moving bodies, into one group each.</summary>
+        static Dictionary<Rigidbody, List<Rigidbody>> Groups(List<Joint> joints)
         {
-            r.transform.position += n * depth;
-            float into = Vector3.Dot(r.velocity, n);
-            if (into < 0) r.velocity -= n * into;
+            var of = new Dictionary<Rigidbody, List<Rigidbody>>();
+            List<Rigidbody> Of(Rigidbody r) => of.TryGetValue(r, out var g) ? g : of[r] = new List<Rigidbody> { r };
+            foreach (var j in joints)
+            {
+                Rigidbody a = j.GetComponent<Rigidbody>(), b = j.connectedBody;
+                if (!Moving(a) || !Moving(b) || Of(a) == Of(b)) continue;
+                var group = Of(a);
+                foreach (var r in Of(b)) { group.Add(r); of[r] = group; }
+            }
+            return of;
+        }
+
+        /// <summary>Moves one body; a body under it keeps its place, as each body moves by its own motion.</summary>
+        static void Move(Rigidbody r, Vector3 by)
+        {
+            r.transform.position += by;
+            foreach (var child in r.transform.children)
+                if (Moving(child.GetComponent<Rigidbody>())) child.position -= by;
+        }
+
+        static void PushOut(List<Rigidbody> group, Vector3 n, float depth)
+        {
+            foreach (var r in group.Where(Moving))
+            {
+                Move(r, n * depth);
+                float into = Vector3.Dot(r.velocity, n);
+                if (into < 0) r.velocity -= n * into;
+            }
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit) => SphereCast(ray, 0, out hit, float.MaxValue);
@@ -206,9 +274,11 @@ namespace UnityEngine
                 }
                 if (axis < 0 || enter > exit || enter > best) continue;
                 best = enter;
-                Vector3 n = Vector3.zero;
-                n[axis] = ray.direction[axis] > 0 ? -1 : 1;
-                hit = new RaycastHit { collider = c, distance = enter, normal = n, point = ray.GetPoint(enter) - n * radius };
+                // The box's closest point to the sphere's centre at contact: the normal runs from it to the centre.
+                var (bmin, bmax) = c.Box();
+                Vector3 centre = ray.GetPoint(enter), point = Vector3.Max(bmin, Vector3.Min(bmax, centre)), n = centre - point;
+                if (n.magnitude < 1e-5f) { n = Vector3.zero; n[axis] = ray.direction[axis] > 0 ? -1 : 1; }
+                hit = new RaycastHit { collider = c, normal = n.normalized, point = point };
             }
             return hit.collider != null;
         }
