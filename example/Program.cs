@@ -7,18 +7,20 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
-        Start();
+        Start(args.Contains("demos"));
         string line;
         while (Application.isPlaying && (line = Console.ReadLine()) != null) Execute(line);
         if (Application.isPlaying) Execute("quit");
     }
 
-    /// <summary>Builds the scene, starts it and runs its first frame.</summary>
-    public static void Start()
+    public static void Start() => Start(false);
+
+    /// <summary>Builds the scene (the game's, or with demos the other scripts'), starts it and runs its first frame.</summary>
+    public static void Start(bool demos)
     {
-        Scene.Build();
+        if (demos) Scene.BuildDemos(); else Scene.Build();
         Engine.Start();
         Engine.Frame();
     }
@@ -42,6 +44,8 @@ public static class Program
                 case "touch": Input.SetTouches(Enumerable.Range(0, (words.Length - 1) / 2).Select(i => new Vector2(Number(words[1 + 2 * i]), Number(words[2 + 2 * i]))).ToArray()); break;
                 case "click": GUILayout.Click(line.Substring(6)); Engine.Each("OnGUI"); break;
                 case "screen": Screen(); break;
+                case "pose": Pose(words[1]); break;
+                case "axis": Input.SetAxis(words[1], Number(words[2])); break;
                 case "quit": Application.Quit(); return;
                 default: Send(words); break;
             }
@@ -56,9 +60,7 @@ public static class Program
     /// <summary>OBJECT[#N] METHOD [ARG]: the message to the N-th active object of that name, ARG turned into the parameter's type.</summary>
     static void Send(string[] words)
     {
-        var target = words[0].Split('#');
-        int n = target.Length > 1 ? int.Parse(target[1]) : 1;
-        var go = Engine.Objects.Where(g => g.activeInHierarchy && g.name == target[0]).Skip(n - 1).FirstOrDefault();
+        var go = Find(words[0]);
         var method = go?.GetComponentsInChildren<MonoBehaviour>().Where(b => b.gameObject == go)
             .Select(b => Engine.Find(b.GetType(), words.Length > 1 ? words[1] : "")).FirstOrDefault(m => m != null);
         if (method == null)
@@ -73,9 +75,23 @@ public static class Program
         go.SendMessage(words[1], arg);
     }
 
+    /// <summary>The N-th (default 1st) active object of that name, from OBJECT[#N].</summary>
+    static GameObject Find(string name)
+    {
+        var target = name.Split('#');
+        int n = target.Length > 1 ? int.Parse(target[1]) : 1;
+        return Engine.Objects.Where(g => g.activeInHierarchy && g.name == target[0]).Skip(n - 1).FirstOrDefault();
+    }
+
+    static void Pose(string name)
+    {
+        var go = Find(name);
+        Console.WriteLine(go == null ? "No such object: " + name : $"{name}: position {go.transform.position} angles {go.transform.eulerAngles}");
+    }
+
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
-    /// <summary>Every shown Text, Image and ScrollRect on active objects, then what OnGUI draws.</summary>
+    /// <summary>Every shown Text, Image, ScrollRect and ParticleSystem on active objects, then what OnGUI draws.</summary>
     static void Screen()
     {
         foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy))
@@ -86,6 +102,8 @@ public static class Program
                 Console.WriteLine($"{Path(go.transform)}: [{(image.sprite == null ? "" : image.sprite.name)}] fill {image.fillAmount:F2} alpha {image.color.a:F2}");
             foreach (var scroll in go.GetComponentsInChildren<ScrollRect>().Where(r => r.gameObject == go))
                 Console.WriteLine($"{Path(go.transform)}: scroll {scroll.horizontalNormalizedPosition:F2}");
+            foreach (var particles in go.GetComponentsInChildren<ParticleSystem>().Where(p => p.gameObject == go))
+                Console.WriteLine($"{Path(go.transform)}: particles rate {particles.emissionRate:F1} alpha {particles.startColor.a:F2}");
         }
         Engine.Each("OnGUI");
     }

@@ -8,7 +8,14 @@ namespace RootMotion.FinalIK
     public class IKSolverAim
     {
         public Transform transform;
-        public Vector3 IKPosition;
+        Vector3 aim;
+
+        /// <summary>No solver: prints the aim it is given when it changes.</summary>
+        public Vector3 IKPosition
+        {
+            get => aim;
+            set { if (value != aim) Debug.Log("AimIK aims at " + value); aim = value; }
+        }
     }
 
     public class AimIK : MonoBehaviour
@@ -21,7 +28,14 @@ namespace RootMotion.FinalIK.Demos
 {
     public class SimpleAimingSystem : MonoBehaviour
     {
-        public Vector3 targetPosition;
+        Vector3 target;
+
+        /// <summary>No solver: prints the aim it is given when it changes.</summary>
+        public Vector3 targetPosition
+        {
+            get => target;
+            set { if (value != target) Debug.Log("SimpleAimingSystem aims at " + value); target = value; }
+        }
     }
 
     /// <summary>Pairs its bones with the pose's by name and turns them toward the pose by weight.</summary>

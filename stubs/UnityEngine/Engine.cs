@@ -132,16 +132,16 @@ namespace UnityEngine
             }
             catch (Exception ex)
             {
-                LogError(ex);
+                LogError(ex, b.GetType().Name + "." + name);
                 return null;
             }
         }
 
-        /// <summary>As Unity logs an exception thrown in a script: one error line, type and message.</summary>
-        static void LogError(Exception ex)
+        /// <summary>As Unity logs an exception thrown in a script: one error line, where, type and message.</summary>
+        static void LogError(Exception ex, string where)
         {
             if (ex is TargetInvocationException t) ex = t.InnerException;
-            Debug.Log("Error: " + ex.GetType().Name + ": " + ex.Message);
+            Debug.Log($"Error in {where}: {ex.GetType().Name}: {ex.Message}");
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -160,7 +160,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception ex) { LogError(ex); more = false; co.stack.Clear(); }
+                catch (Exception ex) { LogError(ex, co.owner.GetType().Name + " coroutine"); more = false; co.stack.Clear(); }
                 if (!more)
                 {
                     if (co.stack.Count > 0) co.stack.Pop();
