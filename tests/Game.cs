@@ -10,10 +10,18 @@ using Xunit;
 /// <summary>The one scene of the run, as the example builds it, with PlayerPrefs in a temporary file.</summary>
 public static class Game
 {
+    /// <summary>What the start left, before any test ran: the window shown, the level built, the camera and the torso.</summary>
+    public static readonly (EWindowType window, string level, Vector3 camera, Vector3 looking, Vector3 torso) Started;
+
     static Game()
     {
         PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "ragdoll-tests-" + Guid.NewGuid() + ".txt");
         Program.Start();
+        // The menu frames the camera on its first frame after the start.
+        Engine.Frame();
+        var camera = Camera.main.transform;
+        Started = (WindowsManager_UUI.Instance.Windows.FirstOrDefault(w => w.gameObject.activeSelf)?.Type ?? EWindowType.NONE,
+            Level.Instance.Name, camera.position, camera.forward, Part(ERagdollPart.TORS).transform.position);
     }
 
     /// <summary>Runs the commands and returns what they printed.</summary>

@@ -31,13 +31,11 @@ public class GameTests
     [Fact]
     public void Start_ShowsTheMainMenuOnTheCurrentLevelWithTheCameraOnThePlayer()
     {
-        Assert.Equal(EWindowType.MAIN, Windows.CurrentWindow);
+        Assert.Equal(EWindowType.MAIN, Started.window);
         Assert.True(Data.IsInitialized);
-        Assert.Equal(Data.CurrentLocation, Level.Instance.Name);
-        var camera = Camera.main.transform;
-        var target = Part(ERagdollPart.TORS).transform.position;
-        Assert.Equal(CameraController.Instance.Distance, Vector3.Distance(camera.position, target), 2);
-        Assert.True(Vector3.Dot(camera.forward, (target - camera.position).normalized) > 0.999f);
+        Assert.Equal("LEVEL_01", Started.level);
+        Assert.Equal(CameraController.Instance.Distance, Vector3.Distance(Started.camera, Started.torso), 2);
+        Assert.True(Vector3.Dot(Started.looking, (Started.torso - Started.camera).normalized) > 0.999f);
     }
 
     [Fact]
@@ -74,6 +72,7 @@ public class GameTests
         Do("Canvas ChangeWindow IN_GAME", "wait 1");
         var hip = Part(ERagdollPart.HIP);
         var pixel = OnScreen(hip.transform.position);
+        Windows.ArrowObject.transform.forward = Vector3.right;
         Do($"mouse {pixel.x} {pixel.y}", "down", "up");
         var arrow = Windows.ArrowObject.transform;
         Assert.Same(hip.Body, Windows.TargetRigidbody);
@@ -144,6 +143,11 @@ public class GameTests
     [Fact]
     public void GameOver_ShowsTheRoundWithSlotsDescriptionsAndScrolling()
     {
+        foreach (var achievement in Data.Achievements)
+        {
+            achievement.Level = 0;
+            foreach (var tier in achievement.Data) tier.CurrentCount = 0;
+        }
         PlayRound();
         var over = GameOverWindow_UUI.Sigelton;
         Assert.Equal(Data.Score.ToString(), over.ScoreText.text);
@@ -164,8 +168,9 @@ public class GameTests
         Assert.Equal(Math.Min(1, 1f / over.CreatedHits.Count), over.HitScroll.horizontalNormalizedPosition, 3);
         Do("GameOver HitsLeft", "GameOver HitsLeft");
         Assert.Equal(0, over.HitScroll.horizontalNormalizedPosition);
-        for (int i = 0; i <= over.CreatedAchievements.Count; i++) Do("GameOver AchivRight");
-        Assert.Equal(1, over.AchievementScroll.horizontalNormalizedPosition);
+        Assert.NotEmpty(over.CreatedAchievements);
+        Do("GameOver AchivRight");
+        Assert.Equal(1f / over.CreatedAchievements.Count, over.AchievementScroll.horizontalNormalizedPosition, 3);
         Do("key Escape");
     }
 

@@ -247,6 +247,9 @@ public class ItemTests
     public void Helpers_PinTheSpawnDisableFontsTrackContactsAndRedirectHits()
     {
         var spawn = Level.Instance.PlayerPosition;
+        Player.CachedTransform.position = new Vector3(1, 0, 1);
+        Player.CachedTransform.eulerAngles = new Vector3(0, 90, 0);
+        Do("wait 0");
         Assert.Equal(spawn.position, Player.CachedTransform.position);
         Assert.Equal(spawn.forward, Player.CachedTransform.forward);
         Assert.NotNull(Named("Title").GetComponent<UnityEngine.UI.Text>().font);

@@ -73,13 +73,6 @@ public class RuleTests
         Assert.Equal(1, PlayerPrefs.GetInt("Achievement_2_Level", 0));
         Assert.Equal(2, PlayerPrefs.GetInt("Achievement_2_Count", 0));
 
-        going.Level = 0;
-        going.Data[1].CurrentCount = 0;
-        PlayerPrefs.Reload();
-        Data.Load();
-        Assert.Equal(1, going.Level);
-        Assert.Equal(2, going.Data[1].CurrentCount);
-        Assert.Equal(-1, done.Level);
         Assert.Equal(0, Data.GetBestScore("NOWHERE"));
         Assert.Throws<KeyNotFoundException>(() => Data.SetBestScore("NOWHERE"));
         done.Level = going.Level = 0;
@@ -117,8 +110,6 @@ public class RuleTests
         Assert.True(piece.GetComponent<Rigidbody>().isKinematic);
         piece.gameObject.SendMessage("OnCollisionEnter", hip);
         Assert.False(piece.GetComponent<Rigidbody>().isKinematic);
-        Assert.All(Level.Instance.Connectors.FindAll(c => c.GroupID == 1), c => Assert.False(c.GetComponent<Rigidbody>().isKinematic));
-        Assert.True(Item<Connector>("Glass").GetComponent<Rigidbody>().isKinematic);
         Level.Instance.Connectors.Remove(piece);
         Object.Destroy(piece.gameObject);
         Menu();

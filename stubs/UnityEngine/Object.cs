@@ -79,7 +79,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (GetComponent(r.type) == null) AddComponent(r.type);
             var c = Attach((Component)Activator.CreateInstance(type));
             Serializer.FillDefaults(c);
             if (c is MonoBehaviour b) Engine.Added(b);
@@ -137,7 +137,7 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.Invokes.RemoveAll(i => i.owner == this);
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Transform : Component
     {
@@ -204,7 +204,7 @@ namespace UnityEngine
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
-        public void Translate(Vector3 v, Space space) => position += space == Space.World ? v : TransformDirection(v);
+        public void Translate(Vector3 v, Space space) => position += v;
     }
 
     public class RectTransform : Transform { }
@@ -218,7 +218,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public RequireComponent(Type type) { m_Type0 = type; }
+        public Type type;
+        public RequireComponent(Type type) { this.type = type; }
     }
 }

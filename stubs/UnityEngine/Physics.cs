@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public class Rigidbody : Component
     {
@@ -25,18 +25,17 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             velocity += mode == ForceMode.Force ? f * Time.deltaTime / mass
-                : mode == ForceMode.Acceleration ? f * Time.deltaTime
-                : mode == ForceMode.Impulse ? f / mass : f;
+                : mode == ForceMode.Acceleration ? f * Time.deltaTime : f / mass;
         }
 
         public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f);
         public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) => AddForce(f, mode);
     }
 
-    /// <summary>One concrete box collider: center and size in the object's space, scaled by its world scale.</summary>
+    /// <summary>One concrete box collider about its object's position: size in the object's space, scaled by its world scale.</summary>
     public class Collider : Component
     {
-        public Vector3 center, size = Vector3.one;
+        public Vector3 size = Vector3.one;
         public bool isTrigger, enabled = true;
 
         public Rigidbody attachedRigidbody
@@ -51,7 +50,7 @@ namespace UnityEngine
 
         internal (Vector3 min, Vector3 max) Box(float grow = 0)
         {
-            Vector3 c = transform.TransformPoint(center), s = Vector3.Scale(size, transform.lossyScale) / 2;
+            Vector3 c = transform.position, s = Vector3.Scale(size, transform.lossyScale) / 2;
             s = new Vector3(Math.Abs(s.x) + grow, Math.Abs(s.y) + grow, Math.Abs(s.z) + grow);
             return (c - s, c + s);
         }

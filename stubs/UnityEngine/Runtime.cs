@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, RightArrow, S }
+    public enum KeyCode { Escape, RightArrow, S }
 
     public struct Touch { public Vector2 position; }
 
@@ -100,9 +100,6 @@ namespace UnityEngine
                 return values;
             }
         }
-
-        /// <summary>Forgets what was read, so the next use reads Path again.</summary>
-        public static void Reload() => values = null;
 
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
