@@ -54,23 +54,17 @@ public static class Game
         Do("Canvas ChangeWindow IN_GAME", "wait 0.5", "InGame StartGame");
     }
 
-    /// <summary>A thrown body put with its part at a point, every part moving at one velocity.</summary>
-    public static void Fly(ERagdollPart part, Vector3 at, Vector3 velocity)
-    {
-        Throw();
-        Player.CachedTransform.position += at - Part(part).transform.position;
-        foreach (var body in Player.Instance.Rigidbodies) body.velocity = velocity;
-    }
-
     /// <summary>
-    /// A thrown body with its part 0.8 m short of the item's centre on the spawn's side, at that height, moving at
-    /// that speed toward it along the axis it faces the spawn on; returns that axis.
+    /// A thrown body with its part 0.8 m short of the item's centre on the spawn's side, at that height, every part
+    /// moving at that speed toward it along the axis it faces the spawn on; returns that axis.
     /// </summary>
     public static Vector3 FlyAt(ERagdollPart part, Component item, float height, float speed)
     {
         Vector3 at = item.transform.position;
         Vector3 axis = Math.Abs(at.x) > Math.Abs(at.z) ? new Vector3(Math.Sign(at.x), 0, 0) : new Vector3(0, 0, Math.Sign(at.z));
-        Fly(part, new Vector3(at.x, height, at.z) - axis * 0.8f, axis * speed);
+        Throw();
+        Player.CachedTransform.position += new Vector3(at.x, height, at.z) - axis * 0.8f - Part(part).transform.position;
+        foreach (var body in Player.Instance.Rigidbodies) body.velocity = axis * speed;
         return axis;
     }
 
