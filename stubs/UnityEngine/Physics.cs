@@ -209,8 +209,8 @@ namespace UnityEngine
             }
             foreach (var (a, b) in touching.Except(now).ToList())
             {
-                bool trigger = a.isTrigger || b.isTrigger;
                 if (a == null || b == null) continue;
+                bool trigger = a.isTrigger || b.isTrigger;
                 a.gameObject.SendMessage(trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)b : new Collision { collider = b });
                 b.gameObject.SendMessage(trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)a : new Collision { collider = a });
             }
