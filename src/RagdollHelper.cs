@@ -22,6 +22,8 @@ public class RagdollHelper : MonoBehaviour
 
 	private List<Rigidbody> ConnectedRigidbodies;
 
+	private Action RefreshSkelet;
+
 	public static event Action<float> OnChangeBodyMagnitude = (float a) => { };
 
 	public int ScaleState = 0;
@@ -35,7 +37,8 @@ public class RagdollHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Static registry filled in Awake; GetHelper returns the first helper with the part, or null.
+	/// Static registry filled in Awake and emptied in OnDestroy; GetHelper returns the first helper with
+	/// the part, or null.
 	/// </summary>
 	private static List<RagdollHelper> Helpers = new List<RagdollHelper>();
 
@@ -56,8 +59,8 @@ public class RagdollHelper : MonoBehaviour
 		this.InitRotation = this.transform.localEulerAngles;
 		this.InitScale = this.transform.localScale;
 		this.ScaleTime = 3;
-		// The lambda is never unsubscribed, so it outlives this helper's object.
-		Player.OnRefreshSkelet += () => {
+		// Kept so OnDestroy can unsubscribe it with this helper's object.
+		Player.OnRefreshSkelet += this.RefreshSkelet = () => {
 			this.transform.localPosition = this.InitPosition;
 			this.transform.localEulerAngles = this.InitRotation;
 			if (this.ScaleState != 0) {
@@ -67,6 +70,11 @@ public class RagdollHelper : MonoBehaviour
             }
 		};
 		ConnectedRigidbodies = new List<Rigidbody>();
+	}
+
+	public void OnDestroy() {
+		RagdollHelper.Helpers.Remove(this);
+		Player.OnRefreshSkelet -= this.RefreshSkelet;
 	}
 
 	public void OnCollisionEnter(Collision _col) {

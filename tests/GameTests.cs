@@ -254,5 +254,17 @@ public class GameTests
         Assert.Equal(Level.Instance.System.RagdollPartsPhysics.DragForce, Part(ERagdollPart.HIP).Body.drag);
         Assert.Equal(Level.Instance.PlayerPosition.position, Player.CachedTransform.position);
         Assert.Equal(0, Data.Score);
+
+        // A destroyed helper leaves the registry and the skeleton's reset.
+        var gone = new GameObject("Gone", typeof(Rigidbody), typeof(RagdollHelper)).GetComponent<RagdollHelper>();
+        gone.Part = ERagdollPart.COUNT;
+        gone.transform.position = Vector3.one;
+        UnityEngine.Object.Destroy(gone.gameObject);
+        var live = new GameObject("Live", typeof(Rigidbody), typeof(RagdollHelper)).GetComponent<RagdollHelper>();
+        live.Part = ERagdollPart.COUNT;
+        Menu();
+        Assert.Same(live, RagdollHelper.GetHelper(ERagdollPart.COUNT));
+        Assert.Equal(Vector3.one, gone.transform.position);
+        UnityEngine.Object.Destroy(live.gameObject);
     }
 }
