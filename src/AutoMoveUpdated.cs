@@ -63,9 +63,7 @@ public class AutoMoveUpdated : MonoBehaviour
             case EMoveState.TO_END:
                 // Speed is the fraction covered per second, so 0.5 takes two seconds per leg.
                 DeltaTime += Time.deltaTime * Speed;
-                // Slerp on positions bends the route around the world origin when the points are
-                // away from it.
-                transform.position = Vector3.Slerp(StartPoint, EndPoint, DeltaTime);
+                transform.position = Vector3.Lerp(StartPoint, EndPoint, DeltaTime);
                 if (DeltaTime >= 1.0f)
                 {
                     // Snaps to the end to drop any overshoot, then loads the wait time into the
@@ -86,7 +84,7 @@ public class AutoMoveUpdated : MonoBehaviour
                 break;
             case EMoveState.TO_START:
                 DeltaTime += Time.deltaTime * Speed;
-                transform.position = Vector3.Slerp(EndPoint, StartPoint, DeltaTime);
+                transform.position = Vector3.Lerp(EndPoint, StartPoint, DeltaTime);
                 if (DeltaTime >= 1.0f)
                 {
                     DeltaTime = WaitTimeOnStart;

@@ -222,6 +222,8 @@ public class ItemTests
             Do("wait 0.08");
             states.Add(shuttle.State);
             if (shuttle.State == AutoMoveUpdated.EMoveState.ON_END) Assert.Equal(shuttle.EndPoint, shuttle.transform.position);
+            if (shuttle.State == AutoMoveUpdated.EMoveState.TO_END)
+                Assert.Equal(Vector3.Lerp(shuttle.StartPoint, shuttle.EndPoint, shuttle.DeltaTime), shuttle.transform.position);
         }
         Assert.Equal(4, states.Count);
         // Each leg lasts whole frames, so after some legs the mover can stand where it stood: compare one frame apart.
