@@ -11,6 +11,7 @@ public class AdsManagerCrutch : MonoBehaviour
     private bool admobWasShown = false;
     private bool shouldStopInterstitials;
     private bool firstInterstitialIsShown;
+    private bool interstitialFailed;
 
     public string appId;
     public string adUnitIdBanner;
@@ -28,7 +29,7 @@ public class AdsManagerCrutch : MonoBehaviour
         ShowBanner();
         var interstitial = LoadInterstitial();
         // The first interstitial shows as soon as it loads; the repeating loop and rate popup both
-        // wait for it.
+        // wait for it, or for its load to fail.
         StartCoroutine(ShowInterstitial(interstitial, 0));
         StartCoroutine(ShowInterstitialRepeatedly(15));
         StartCoroutine(ShowRatePopup(4));
@@ -71,6 +72,10 @@ public class AdsManagerCrutch : MonoBehaviour
     private InterstitialAd LoadInterstitial()
     {
         InterstitialAd interstitial = new InterstitialAd(adUnitIdInterstitial);
+        // A failed load ends the wait in ShowInterstitial; a failed or closed ad is released.
+        interstitialFailed = false;
+        interstitial.OnAdFailedToLoad += (sender, args) => { interstitialFailed = true; interstitial.Destroy(); };
+        interstitial.OnAdClosed += (sender, args) => interstitial.Destroy();
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
         return interstitial;
@@ -79,14 +84,18 @@ public class AdsManagerCrutch : MonoBehaviour
     private IEnumerator ShowInterstitial(InterstitialAd interstitial, int delay)
     {
         yield return new WaitForSeconds(delay);
-        while (!interstitial.IsLoaded())
+        while (!interstitial.IsLoaded() && !interstitialFailed)
         {
             yield return new WaitForSeconds(1);
         }
 
-        // Set before Show so the rate popup countdown starts here.
+        // Set before Show so the rate popup countdown starts here; a failed load sets it too, so the
+        // repeating loop and the rate popup go on without this ad.
         firstInterstitialIsShown = true;
-        interstitial.Show();
+        if (!interstitialFailed)
+        {
+            interstitial.Show();
+        }
     }
 
     private void StopShowingInterstitialRepeatedly()
@@ -109,8 +118,8 @@ public class AdsManagerCrutch : MonoBehaviour
             {
                     Debug.Log("Show Admob Interstitial");
                     InterstitialAd interstitial = LoadInterstitial();
-                    // Waits until the AdMob ad loads and shows, so the next 15-second wait starts
-                    // after it.
+                    // Waits until the AdMob ad loads and shows, or fails to load, so the next
+                    // 15-second wait starts after it.
                     yield return StartCoroutine(ShowInterstitial(interstitial, 0));
                     admobWasShown = true;
             }

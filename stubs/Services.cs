@@ -40,10 +40,28 @@ namespace GoogleMobileAds.Api
         readonly string unit;
         bool loaded;
 
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
         public InterstitialAd(string adUnitId) { unit = adUnitId; }
-        public void LoadAd(AdRequest request) => loaded = true;
+
+        /// <summary>A request without an ad unit id is invalid, so it fails to load.</summary>
+        public void LoadAd(AdRequest request)
+        {
+            if (string.IsNullOrEmpty(unit)) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
+            else loaded = true;
+        }
+
         public bool IsLoaded() => loaded;
-        public void Show() => Debug.Log("AdMob interstitial shown: " + unit);
+
+        /// <summary>No one is there to watch it, so it closes as soon as it is shown.</summary>
+        public void Show()
+        {
+            Debug.Log("AdMob interstitial shown: " + unit);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy() => loaded = false;
     }
 
     public class AdFailedToLoadEventArgs : EventArgs { }

@@ -34,6 +34,13 @@ public class ServiceTests
         Between("at3.8", "Rate prompt shown", "at4.2");
         Between("at14.8", "Show Admob Interstitial\nAdMob interstitial shown", "at15.2");
         Between("at29.8", "Show Chartboost Interstitial\nChartboost interstitial shown: Default", "at30.4");
+
+        // An interstitial that fails to load holds nothing up: the rate prompt still follows it.
+        Do("wait 5");
+        var failing = UnityEngine.Object.Instantiate(Named("Ads")).GetComponent<AdsManagerCrutch>();
+        failing.adUnitIdInterstitial = "";
+        Assert.Contains("Rate prompt shown", Do("wait 4.2"));
+        UnityEngine.Object.Destroy(failing.gameObject);
     }
 
     [Fact]
