@@ -77,13 +77,14 @@ public class Connector : MonoBehaviour
         // one breaks.
         if (HitsCount >= NeedHits)
         {
-            // Every connector with the same group, this one included, breaks with the velocity of
-            // this hit.
+            IsUsed = true;
+            // Every other connector with the same group breaks at once with the velocity of this
+            // hit; this one breaks below.
             if (GroupID != -1)
             {
                 for (int i = 0; i < Level.Instance.Connectors.Count; i++)
                 {
-                    if (Level.Instance.Connectors[i].GroupID == GroupID)
+                    if (Level.Instance.Connectors[i].GroupID == GroupID && Level.Instance.Connectors[i] != this)
                     {
                         Level.Instance.Connectors[i].Velocity = Velocity;
                         Level.Instance.Connectors[i].Destruction();
@@ -113,10 +114,11 @@ public class Connector : MonoBehaviour
     public void Destruction()
     {
         if (IsStartUsed) return;
+        IsUsed = true;
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Rigidbody>().useGravity = true;
-        // A relative force applies the stored velocity along the piece's local axes.
-        GetComponent<Rigidbody>().AddRelativeForce(Velocity);
+        // The stored velocity is in world space, so it is applied as a world force.
+        GetComponent<Rigidbody>().AddForce(Velocity);
         // A TimeToHide of zero or less leaves the broken piece visible.
         if (TimeToHide > 0)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine
                 : mode == ForceMode.Acceleration ? f * Time.deltaTime : f / mass;
         }
 
-        public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f);
         public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) => AddForce(f, mode);
     }
 
