@@ -20,14 +20,15 @@ public class ScreenShootLEvel : MonoBehaviour {
 	
         if(Input.GetKeyDown(KeyCode.RightArrow))
         {
-            // Starts from -1, so the first press shows the level at index 0.
-            ActiveNumber++;
+            // Starts from -1, so the first press shows the level at index 0; after the last one it
+            // starts over.
+            ActiveNumber = (ActiveNumber + 1) % Levels.Length;
             if(ActiveLevel != null)
                 Destroy(ActiveLevel);
             ActiveLevel = Instantiate(Levels[ActiveNumber]) as GameObject;
         }
 
-        if (Input.GetKeyDown(KeyCode.S))
+        if (Input.GetKeyDown(KeyCode.S) && ActiveLevel != null)
         {
             // Instantiate appends "(Clone)", so it is stripped to name the file after the prefab.
             ScreenCapture.CaptureScreenshot("Assets/Screenshoots/" + ActiveLevel.name.Replace("(Clone)",String.Empty) + ".png");
