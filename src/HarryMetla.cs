@@ -77,6 +77,8 @@ public class HarryMetla : MonoBehaviour
 
         if (!PlayerData.IsPlaying) return;
 
+        if (IsUsed) return;
+
         RagdollHelper _ph = RagdollHelper.GetHelper(ERagdollPart.HIP);
 
         Poser = Player.Instance.GetComponent<RootMotion.FinalIK.Demos.GenericPoser>();

@@ -94,6 +94,11 @@ public class SparrowLift : MonoBehaviour
         {
             return;
         }
+
+        if (this.IsUsed)
+        {
+            return;
+        }
         // The ride needs both the hip helper and a GenericPoser on the player; without either the
         // trigger does nothing.
         RagdollHelper helper = RagdollHelper.GetHelper(ERagdollPart.HIP);
