@@ -44,6 +44,8 @@ public static class Game
     {
         if (WindowsManager_UUI.Instance.CurrentWindow == EWindowType.IN_GAME) Do("key Escape");
         PlayerData.IsPlaying = false;
+        // The game keeps a left round's slow time for the next one, whose first reading ends it if that reaches the wait.
+        WindowsManager_UUI.Instance.Windows.OfType<InGameWindow_UUI>().Single().DeltaTimeToWaitMagnitude = 0;
         Do("Canvas ChangeWindow MAIN", "wait 0.1");
     }
 
