@@ -10,11 +10,11 @@ public class AchievementWindow_UUI : IWindow
 
 	private void Start()
 	{
-		for (int i = 0; i < MonoBehaviourSingleton<PlayerData>.Instance.Achievements.Length; i++)
+		for (int i = 0; i < PlayerData.Instance.Achievements.Length; i++)
 		{
 			// The prefab itself is edited before each clone, so every copy takes the current Type
 			// and the prefab keeps the last one.
-			AchievementPrefab.Type = MonoBehaviourSingleton<PlayerData>.Instance.Achievements[i].Type;
+			AchievementPrefab.Type = PlayerData.Instance.Achievements[i].Type;
 			var newCell = (GameObject)UnityEngine.Object.Instantiate(AchievementPrefab.gameObject, AchievementParent.transform);
 			// Rows stack downward 150 units apart, so the fourth row (i = 3) sits at y = -450.
 			newCell.transform.localPosition = new Vector3(0, -150f * i, 0);
@@ -26,14 +26,14 @@ public class AchievementWindow_UUI : IWindow
 
 	public void OnEnable()
 	{
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.ACHIVEMENTS;
+		WindowsManager_UUI.Instance.CurrentWindow = EWindowType.ACHIVEMENTS;
 	}
 
 	public void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
-            MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+            WindowsManager_UUI.Instance.ChangeWindow(EWindowType.MAIN);
 		}	
 	}
 }

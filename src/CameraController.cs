@@ -157,7 +157,7 @@ public class CameraController : MonoBehaviourSingleton<CameraController> {
 		// Places the camera at once, without smoothing or ground clamp. Unless _back is set, yaw
 		// is turned 180 degrees to view from the other side.
 		Quaternion rotation = Quaternion.Euler(new Vector3(AngleX , 
-		                                                   _back?Player.CachedTransform.eulerAngles.y - MonoBehaviourSingleton<Player>.Instance.DeltaAngle.y : Player.CachedTransform.eulerAngles.y - 180f - MonoBehaviourSingleton<Player>.Instance.DeltaAngle.y, 0 )
+		                                                   _back?Player.CachedTransform.eulerAngles.y - Player.Instance.DeltaAngle.y : Player.CachedTransform.eulerAngles.y - 180f - Player.Instance.DeltaAngle.y, 0 )
 		                       );
 		Vector3 targetPosition = rotation * new Vector3(0f, 0f, -Distance) + Target.position;
 		PlayerCamera.position = targetPosition;

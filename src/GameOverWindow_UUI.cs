@@ -41,18 +41,18 @@ public class GameOverWindow_UUI : IWindow
     {
 		// Without a level there is no name for the best-score lookup, so the texts keep whatever
 		// they showed before.
-		if (MonoBehaviourSingleton<Level>.Instance == null)
+		if (Level.Instance == null)
         {
 			return;
 
         }
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.GAME_OVER;
-        ScoreText.text = MonoBehaviourSingleton<PlayerData>.Instance.Score.ToString();
-		HightScoreText.text = MonoBehaviourSingleton<PlayerData>.Instance.GetBestScore(MonoBehaviourSingleton<Level>.Instance.Name).ToString();
-		HitsText.text = MonoBehaviourSingleton<PlayerData>.Instance.GetHitsCount().ToString();
+		WindowsManager_UUI.Instance.CurrentWindow = EWindowType.GAME_OVER;
+        ScoreText.text = PlayerData.Instance.Score.ToString();
+		HightScoreText.text = PlayerData.Instance.GetBestScore(Level.Instance.Name).ToString();
+		HitsText.text = PlayerData.Instance.GetHitsCount().ToString();
 
 		// Two decimals, e.g. 12.345 shows as "12.35".
-		DistanceText.text = MonoBehaviourSingleton<PlayerData>.Instance.Distance.ToString("f2");
+		DistanceText.text = PlayerData.Instance.Distance.ToString("f2");
 
 		
 
@@ -64,12 +64,12 @@ public class GameOverWindow_UUI : IWindow
 		}
 		CreatedAchievements = new List<GameObject>();
 
-		if (MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement.Count > 0)
+		if (PlayerData.Instance.IncreaseAchievement.Count > 0)
 		{
-			for (int i = 0; i < MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement.Count; i++)
+			for (int i = 0; i < PlayerData.Instance.IncreaseAchievement.Count; i++)
 			{
 				// Set is applied to the prefab, and the clone made next copies that state.
-				AchievementSlotPrefab.Set(MonoBehaviourSingleton<PlayerData>.Instance.IncreaseAchievement[i]);
+				AchievementSlotPrefab.Set(PlayerData.Instance.IncreaseAchievement[i]);
 				var newCell = (GameObject)Object.Instantiate(AchievementSlotPrefab.gameObject, AchievementParent.transform);
 				// Slots run left to right 90 units apart from x = -130: -130, -40, 50, and so on.
 				newCell.transform.localPosition = new Vector3(-130 + 90 * (CreatedAchievements.Count), 0, 0);
@@ -84,15 +84,15 @@ public class GameOverWindow_UUI : IWindow
 			Destroy(item);
 		}
 		CreatedHits = new List<GameObject>();
-		for (int i = 0; i < MonoBehaviourSingleton<PlayerData>.Instance.HitData.Count; i++)
+		for (int i = 0; i < PlayerData.Instance.HitData.Count; i++)
 		{
-			for (int j = 0; j < MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data.Count; j++)
+			for (int j = 0; j < PlayerData.Instance.HitData[i].Data.Count; j++)
 			{
 				// Only parts with a non-zero hit count get a slot; j is passed on as the slot's
 				// index.
-				if (MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Count != 0)
+				if (PlayerData.Instance.HitData[i].Data[j].Count != 0)
 				{
-					HitSlotPrefab.Set(MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Part, j, MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Count, MonoBehaviourSingleton<PlayerData>.Instance.HitData[i].Data[j].Name);
+					HitSlotPrefab.Set(PlayerData.Instance.HitData[i].Part, j, PlayerData.Instance.HitData[i].Data[j].Count, PlayerData.Instance.HitData[i].Data[j].Name);
 					var newCell = (GameObject)Object.Instantiate(HitSlotPrefab.gameObject, HitsParent.transform);
 					newCell.transform.localPosition = new Vector3(-130 + 90* (CreatedHits.Count), 0, 0);
 					newCell.SetActive(true);
@@ -112,9 +112,9 @@ public class GameOverWindow_UUI : IWindow
 	public void RefreshPlayer()
 	{
 		// Same reset order as InGameWindow uses when it opens or restarts.
-		MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
-		MonoBehaviourSingleton<Player>.Instance.Prepare();
-		MonoBehaviourSingleton<Level>.Instance.Refresh();
+		Player.Instance.DeactivateRagdoll();
+		Player.Instance.Prepare();
+		Level.Instance.Refresh();
 	}
 
 	public void ShowDescription(string _name, Vector3 _position)
@@ -135,7 +135,7 @@ public class GameOverWindow_UUI : IWindow
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			RefreshPlayer();
-            MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+            WindowsManager_UUI.Instance.ChangeWindow(EWindowType.MAIN);
 		}	
 	}
 

@@ -47,22 +47,22 @@ public class InGameWindow_UUI : IWindow
 			return;
 		}
 		PlayerData.IsPlaying = false;
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.IN_GAME;
+		WindowsManager_UUI.Instance.CurrentWindow = EWindowType.IN_GAME;
 		// Paired with the removals in OnDisable. Without them the handlers would pile up on every
 		// reopen.
 		PlayerData.OnChangeScore += OnChangeScore;
 		RagdollHelper.OnChangeBodyMagnitude += OnChangeMagnitude;
 
-		MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
-		MonoBehaviourSingleton<Player>.Instance.Prepare();
-		MonoBehaviourSingleton<Level>.Instance.Refresh();
+		Player.Instance.DeactivateRagdoll();
+		Player.Instance.Prepare();
+		Level.Instance.Refresh();
 
 		OnStartGame();
 
-		MonoBehaviourSingleton<CameraController>.Instance.SetCameraWithParameters(45, true);
+		CameraController.Instance.SetCameraWithParameters(45, true);
 
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.SetActive(true);
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.RefreshArrow(new Ray(Camera.main.transform.position, Camera.main.transform.forward));
+		WindowsManager_UUI.Instance.ArrowObject.SetActive(true);
+		WindowsManager_UUI.Instance.RefreshArrow(new Ray(Camera.main.transform.position, Camera.main.transform.forward));
 		IsCanUseTarget = 0;
 
 		PlayButton.SetActive(true);
@@ -73,19 +73,19 @@ public class InGameWindow_UUI : IWindow
 		if (targetChild != null)
 		{
 			Debug.Log("Spine found");
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.parent = MonoBehaviourSingleton<Player>.CachedTransform;
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.position = MonoBehaviourSingleton<Player>.CachedTransform.rotation * new Vector3(0, 0, -0.2f) + targetChild.transform.position;
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.position = targetChild.transform.position - MonoBehaviourSingleton<Player>.CachedTransform.forward * 0.2f;
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.localEulerAngles = Vector3.zero;
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.RotateAround(targetChild.transform.position, Vector3.up, -MonoBehaviourSingleton<Player>.Instance.DeltaAngle.y);
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform.forward = MonoBehaviourSingleton<Player>.CachedTransform.forward;
+			WindowsManager_UUI.Instance.ArrowObject.transform.parent = Player.CachedTransform;
+			WindowsManager_UUI.Instance.ArrowObject.transform.position = Player.CachedTransform.rotation * new Vector3(0, 0, -0.2f) + targetChild.transform.position;
+			WindowsManager_UUI.Instance.ArrowObject.transform.position = targetChild.transform.position - Player.CachedTransform.forward * 0.2f;
+			WindowsManager_UUI.Instance.ArrowObject.transform.localEulerAngles = Vector3.zero;
+			WindowsManager_UUI.Instance.ArrowObject.transform.RotateAround(targetChild.transform.position, Vector3.up, -Player.Instance.DeltaAngle.y);
+			WindowsManager_UUI.Instance.ArrowObject.transform.forward = Player.CachedTransform.forward;
 			// StartGame launches with this body. If the helper is missing, the previous value is
 			// kept.
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.TargetRigidbody = targetChild.Body;
+			WindowsManager_UUI.Instance.TargetRigidbody = targetChild.Body;
 		}
 		else
 		{
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.RefreshArrow(new Ray(Camera.main.transform.position, Camera.main.transform.forward));
+			WindowsManager_UUI.Instance.RefreshArrow(new Ray(Camera.main.transform.position, Camera.main.transform.forward));
 		}
 	}
 
@@ -94,9 +94,9 @@ public class InGameWindow_UUI : IWindow
 		PlayerData.OnChangeScore -= OnChangeScore;
 		RagdollHelper.OnChangeBodyMagnitude -= OnChangeMagnitude;
 
-		if (MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject != null)
+		if (WindowsManager_UUI.Instance.ArrowObject != null)
 		{
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.SetActive(false);
+			WindowsManager_UUI.Instance.ArrowObject.SetActive(false);
 		}
 
 		IsCanUseTarget = -1;
@@ -110,15 +110,15 @@ public class InGameWindow_UUI : IWindow
 		if (PlayerData.IsPlaying)
 		{
 			PlayerData.IsPlaying = false;
-			MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
-			MonoBehaviourSingleton<Player>.Instance.Prepare();
-			MonoBehaviourSingleton<Level>.Instance.Refresh();
+			Player.Instance.DeactivateRagdoll();
+			Player.Instance.Prepare();
+			Level.Instance.Refresh();
 
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.SetActive(true);
+			WindowsManager_UUI.Instance.ArrowObject.SetActive(true);
 
-			if (MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ScreenSprite != null)
+			if (WindowsManager_UUI.Instance.ScreenSprite != null)
 			{
-				MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ScreenSprite.color = new Color(1, 1, 1, 0);
+				WindowsManager_UUI.Instance.ScreenSprite.color = new Color(1, 1, 1, 0);
 			}
 
 			PlayButton.SetActive(true);
@@ -134,13 +134,13 @@ public class InGameWindow_UUI : IWindow
 			PlayButton.SetActive(false);
 			RestartButton.SetActive(true);
 
-			if (MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ScreenSprite != null)
+			if (WindowsManager_UUI.Instance.ScreenSprite != null)
 			{
-				MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ScreenSprite.color = new Color(1, 1, 1, 0);
+				WindowsManager_UUI.Instance.ScreenSprite.color = new Color(1, 1, 1, 0);
 			}
-			MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.SetActive(false);
+			WindowsManager_UUI.Instance.ArrowObject.SetActive(false);
 			// The charge is the fill level at the moment of the press.
-			MonoBehaviourSingleton<Player>.Instance.ActivateRagdoll(MonoBehaviourSingleton<WindowsManager_UUI>.Instance.TargetRigidbody, MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ArrowObject.transform, Fill.fillAmount);
+			Player.Instance.ActivateRagdoll(WindowsManager_UUI.Instance.TargetRigidbody, WindowsManager_UUI.Instance.ArrowObject.transform, Fill.fillAmount);
 		}
 	}
 
@@ -170,7 +170,7 @@ public class InGameWindow_UUI : IWindow
 				{
 					IsCanUseTarget = 1;
 					CameraController.CanUse = false;
-					MonoBehaviourSingleton<WindowsManager_UUI>.Instance.RefreshArrow(ray);
+					WindowsManager_UUI.Instance.RefreshArrow(ray);
 				}
 				else
 				{
@@ -186,7 +186,7 @@ public class InGameWindow_UUI : IWindow
 				{
 					if (rayHit.collider != null && rayHit.collider.gameObject.tag == "Player")
 					{
-						MonoBehaviourSingleton<WindowsManager_UUI>.Instance.RefreshArrow(ray);
+						WindowsManager_UUI.Instance.RefreshArrow(ray);
 					}
 				}
 			}
@@ -221,7 +221,7 @@ public class InGameWindow_UUI : IWindow
 		}
 		// TimeToEnd must be positive. CurrentScore is fed back each frame, so at t = 0.5 it lands
 		// halfway between its last value and the target.
-		CurrentScore = Mathf.SmoothStep(CurrentScore, MonoBehaviourSingleton<PlayerData>.Instance.Score, DeltaTimeToEnd / TimeToEnd);
+		CurrentScore = Mathf.SmoothStep(CurrentScore, PlayerData.Instance.Score, DeltaTimeToEnd / TimeToEnd);
 		// The cast truncates, so 99.9 shows as 99.
 		ScoreText.text = "Score: " + ((int)CurrentScore).ToString();
     }
@@ -251,13 +251,13 @@ public class InGameWindow_UUI : IWindow
 				// Clearing IsPlaying first makes later callbacks return early, so the end runs
 				// once.
 				PlayerData.IsPlaying = false;
-				MonoBehaviourSingleton<Player>.Instance.StopMoving();
+				Player.Instance.StopMoving();
 
 				DeltaTimeToWaitMagnitude = 0;
 				// Saved before the switch so that GameOverWindow's OnEnable reads the updated best
 				// score.
-				MonoBehaviourSingleton<PlayerData>.Instance.SetBestScore(MonoBehaviourSingleton<Level>.Instance.Name);
-				MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.GAME_OVER);
+				PlayerData.Instance.SetBestScore(Level.Instance.Name);
+				WindowsManager_UUI.Instance.ChangeWindow(EWindowType.GAME_OVER);
 
 				Debug.Log("End");
 			}
@@ -271,8 +271,8 @@ public class InGameWindow_UUI : IWindow
 	public void ToMenu()
 	{
 		PlayerData.IsPlaying = false;
-		MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
-		MonoBehaviourSingleton<Level>.Instance.Refresh();
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+		Player.Instance.DeactivateRagdoll();
+		Level.Instance.Refresh();
+		WindowsManager_UUI.Instance.ChangeWindow(EWindowType.MAIN);
 	}
 }

@@ -11,7 +11,7 @@ public class LocationWindow_UUI : IWindow
 	private void Start()
 	{
 		int f = 0;
-		foreach (var item in MonoBehaviourSingleton<PlayerData>.Instance.Locations)
+		foreach (var item in PlayerData.Instance.Locations)
 		{
 			// Only locations whose object name contains "LEVEL" (case-sensitive) get a row.
 			if (item.Value.LocationObject.name.Contains("LEVEL"))
@@ -29,23 +29,23 @@ public class LocationWindow_UUI : IWindow
 	public void OnEnable()
 	{
 		// Guards let the window open before a player or level exists.
-		if (MonoBehaviourSingleton<Player>.Instance != null)
+		if (Player.Instance != null)
 		{
-			MonoBehaviourSingleton<Player>.Instance.DeactivateRagdoll();
+			Player.Instance.DeactivateRagdoll();
 		}
-		if (MonoBehaviourSingleton<Level>.Instance != null)
+		if (Level.Instance != null)
 		{
-			MonoBehaviourSingleton<Level>.Instance.Refresh();
+			Level.Instance.Refresh();
 		}
 		// Registered on every enable, including the explicit call from Start.
-		MonoBehaviourSingleton<WindowsManager_UUI>.Instance.CurrentWindow = EWindowType.LOCATIONS;
+		WindowsManager_UUI.Instance.CurrentWindow = EWindowType.LOCATIONS;
 	}
 
 	public void Update()
     {
 		if(Input.GetKeyDown(KeyCode.Escape))
         {
-            MonoBehaviourSingleton<WindowsManager_UUI>.Instance.ChangeWindow(EWindowType.MAIN);
+            WindowsManager_UUI.Instance.ChangeWindow(EWindowType.MAIN);
 		}
     }
 }

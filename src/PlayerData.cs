@@ -198,9 +198,9 @@ public class PlayerData : MonoBehaviourSingleton<PlayerData>
                 OnChangeScore(Score);
                 AddAchievementHit(HitData[(int)_part].Data[i].Achievement);
                 // Every scored hit also counts toward GET_HITS_BY_FLY, whatever the part.
-                MonoBehaviourSingleton<PlayerData>.Instance.AddAchievementHit(EAchievementType.GET_HITS_BY_FLY);
-                MonoBehaviourSingleton<GUIIconsManager>.Instance.AddIcon(_part, i);
-                MonoBehaviourSingleton<GUIIconsManager>.Instance.AddMessage(HitData[(int)_part].Data[i].HitText);
+                PlayerData.Instance.AddAchievementHit(EAchievementType.GET_HITS_BY_FLY);
+                GUIIconsManager.Instance.AddIcon(_part, i);
+                GUIIconsManager.Instance.AddMessage(HitData[(int)_part].Data[i].HitText);
                 Source.PlayOneShot(RandomHitClips[UnityEngine.Random.Range(0, RandomHitClips.Length)]);
                 return true;
             }
