@@ -15,7 +15,7 @@ public class AchievementWindow_UUI : IWindow
 			// The prefab itself is edited before each clone, so every copy takes the current Type
 			// and the prefab keeps the last one.
 			AchievementPrefab.Type = PlayerData.Instance.Achievements[i].Type;
-			var newCell = (GameObject)UnityEngine.Object.Instantiate(AchievementPrefab.gameObject, AchievementParent.transform);
+			var newCell = UnityEngine.Object.Instantiate(AchievementPrefab.gameObject, AchievementParent.transform);
 			// Rows stack downward 150 units apart, so the fourth row (i = 3) sits at y = -450.
 			newCell.transform.localPosition = new Vector3(0, -150f * i, 0);
 			newCell.SetActive(true);

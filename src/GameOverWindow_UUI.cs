@@ -70,7 +70,7 @@ public class GameOverWindow_UUI : IWindow
 			{
 				// Set is applied to the prefab, and the clone made next copies that state.
 				AchievementSlotPrefab.Set(PlayerData.Instance.IncreaseAchievement[i]);
-				var newCell = (GameObject)Object.Instantiate(AchievementSlotPrefab.gameObject, AchievementParent.transform);
+				var newCell = Object.Instantiate(AchievementSlotPrefab.gameObject, AchievementParent.transform);
 				// Slots run left to right 90 units apart from x = -130: -130, -40, 50, and so on.
 				newCell.transform.localPosition = new Vector3(-130 + 90 * (CreatedAchievements.Count), 0, 0);
 				newCell.SetActive(true);
@@ -93,7 +93,7 @@ public class GameOverWindow_UUI : IWindow
 				if (PlayerData.Instance.HitData[i].Data[j].Count != 0)
 				{
 					HitSlotPrefab.Set(PlayerData.Instance.HitData[i].Part, j, PlayerData.Instance.HitData[i].Data[j].Count, PlayerData.Instance.HitData[i].Data[j].Name);
-					var newCell = (GameObject)Object.Instantiate(HitSlotPrefab.gameObject, HitsParent.transform);
+					var newCell = Object.Instantiate(HitSlotPrefab.gameObject, HitsParent.transform);
 					newCell.transform.localPosition = new Vector3(-130 + 90* (CreatedHits.Count), 0, 0);
 					newCell.SetActive(true);
 

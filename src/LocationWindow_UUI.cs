@@ -18,7 +18,7 @@ public class LocationWindow_UUI : IWindow
             {
 				// The prefab's Name is set before cloning, so each row copies its own key.
 				LocationPrefab.Name = item.Key;
-				var newCell = (GameObject)Instantiate(LocationPrefab.gameObject, LocationParent.transform);
+				var newCell = Instantiate(LocationPrefab.gameObject, LocationParent.transform);
 				newCell.SetActive(true);
 				f++;
 			}

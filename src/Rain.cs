@@ -68,7 +68,7 @@ public class Rain : MonoBehaviour
             // The spawn spot is uniform within a 2X by 2Z rectangle at this object's height.
             Vector3 rndPosWithin = new Vector3(Random.Range(-1.0f, 1.0f) * X, 0, Random.Range(-1.0f, 1.0f) * Z) + transform.position;
 
-            GameObject _go = Instantiate(ItemPrefab, rndPosWithin, Quaternion.identity) as GameObject;
+            GameObject _go = Instantiate(ItemPrefab, rndPosWithin, Quaternion.identity);
             GeneratedItems.Add(_go);
             // Once the list reaches MaxCount, the oldest item is destroyed, so at most MaxCount -
             // 1 items remain after each step.
