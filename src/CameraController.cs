@@ -42,8 +42,7 @@ public class CameraController : MonoBehaviourSingleton<CameraController> {
 			// pixels multiplies it by 1.25, then it is held in 2..10. This reads two touches, so
 			// IsScale may only stay set while two fingers are down.
 			ActiveScale = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
-			float noEffectSensitivity = (ActiveScale/OldScale);
-			Distance *= noEffectSensitivity;
+			Distance *= ActiveScale / OldScale;
 			Distance = Mathf.Clamp(Distance, 2f, 10f);
 			OldScale = ActiveScale;
 		}

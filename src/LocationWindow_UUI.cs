@@ -10,7 +10,6 @@ public class LocationWindow_UUI : IWindow
 
 	private void Start()
 	{
-		int f = 0;
 		foreach (var item in PlayerData.Instance.Locations)
 		{
 			// Only locations whose object name contains "LEVEL" (case-sensitive) get a row.
@@ -20,7 +19,6 @@ public class LocationWindow_UUI : IWindow
 				LocationPrefab.Name = item.Key;
 				var newCell = Instantiate(LocationPrefab.gameObject, LocationParent.transform);
 				newCell.SetActive(true);
-				f++;
 			}
 		}
 		OnEnable();
