@@ -44,7 +44,7 @@ public class AchievementSlot_UUI : MonoBehaviour, IPointerDownHandler, IPointerU
     public void ShowDescription()
     {
         // The pop-up is placed at this slot's world position.
-        GameOverWindow_UUI.Sigelton.ShowDescription(Name, transform.position);
+        GameOverWindow_UUI.Singleton.ShowDescription(Name, transform.position);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class AchievementSlot_UUI : MonoBehaviour, IPointerDownHandler, IPointerU
     /// </summary>
     public void HideDescription()
     {
-        GameOverWindow_UUI.Sigelton.HideDescription();
+        GameOverWindow_UUI.Singleton.HideDescription();
     }
 
     //

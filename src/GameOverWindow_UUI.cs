@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class GameOverWindow_UUI : IWindow
 {
-	public static GameOverWindow_UUI Sigelton;
+	public static GameOverWindow_UUI Singleton;
 
     public Text ScoreText;
 	public Text DistanceText;
@@ -33,7 +33,7 @@ public class GameOverWindow_UUI : IWindow
     {
 
 		// Static handle to the last instance that ran Awake.
-		Sigelton = this;
+		Singleton = this;
         
     }
 

@@ -61,7 +61,7 @@ public class HitSlot_UUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         // Anchors the shared pop-up at this slot's world position, so only the most recently
         // pressed slot shows.
-        GameOverWindow_UUI.Sigelton.ShowDescription(Name, transform.position);
+        GameOverWindow_UUI.Singleton.ShowDescription(Name, transform.position);
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class HitSlot_UUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         _toggleIsActive = false;
 
-        GameOverWindow_UUI.Sigelton.HideDescription();
+        GameOverWindow_UUI.Singleton.HideDescription();
     }
 
     //

@@ -4,14 +4,14 @@ public class MonoBehaviourSingleton <T> : MonoBehaviour where T : MonoBehaviour 
 	
 	void Awake()
 	{
-		Cach();
+		Cache();
 	}
 
 	static T _instance;
 	public static T Instance
 	{ 
 		get{
-			Cach();
+			Cache();
 			return _instance; 
 		}
 	}
@@ -20,12 +20,12 @@ public class MonoBehaviourSingleton <T> : MonoBehaviour where T : MonoBehaviour 
 	public static Transform CachedTransform
 	{ 
 		get{
-			Cach();
+			Cache();
 			return _cachedTransform;
 		}
 	}
 
-	static void Cach()
+	static void Cache()
 	{
 		// FindObjectOfType skips inactive objects, so Instance is null until an active T exists.
 		// Once found, it stays cached even after Hide.

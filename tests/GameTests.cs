@@ -149,7 +149,7 @@ public class GameTests
             foreach (var tier in achievement.Data) tier.CurrentCount = 0;
         }
         PlayRound();
-        var over = GameOverWindow_UUI.Sigelton;
+        var over = GameOverWindow_UUI.Singleton;
         Assert.Equal(Data.Score.ToString(), over.ScoreText.text);
         Assert.Equal(Data.Distance.ToString("f2"), over.DistanceText.text);
         Assert.Equal(Data.GetBestScore(Level.Instance.Name).ToString(), over.HightScoreText.text);
