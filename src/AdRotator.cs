@@ -42,7 +42,7 @@ public class AdRotator
     {
         // Two passes, so the counts reset and are retried once when all are used up. Params {2,1}
         // give 0,0,1,0,0,1. All-zero or empty params give -1.
-        for (var R = 0; R < 2; R++)
+        for (var pass = 0; pass < 2; pass++)
         {
             for (var idx = 0; idx < currentSequence.Length; idx++)
             {

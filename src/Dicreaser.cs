@@ -8,12 +8,12 @@ public class Dicreaser : MonoBehaviour
     public void OnTriggerEnter(Collider _col)
     {
         if (!_col.CompareTag("Player")) return;
-        RagdollHelper _ph = _col.GetComponent<RagdollHelper>();
+        RagdollHelper helper = _col.GetComponent<RagdollHelper>();
 
-        if (_ph == null) return;
+        if (helper == null) return;
         // Only the hip triggers, so one pass shrinks the player once rather than once per limb.
-        if (_ph.Part != ERagdollPart.HIP) return;
-        _ph.ChangeScale(true);
+        if (helper.Part != ERagdollPart.HIP) return;
+        helper.ChangeScale(true);
     }
 
 }

@@ -79,12 +79,12 @@ public class HarryMetla : MonoBehaviour
 
         if (IsUsed) return;
 
-        RagdollHelper _ph = RagdollHelper.GetHelper(ERagdollPart.HIP);
+        RagdollHelper helper = RagdollHelper.GetHelper(ERagdollPart.HIP);
 
         Poser = Player.Instance.GetComponent<RootMotion.FinalIK.Demos.GenericPoser>();
 
         // Without the hip helper or the poser on the player, the ride does not start.
-        if (_ph == null || Poser == null) return;
+        if (helper == null || Poser == null) return;
 
         Player.Instance.DeactivateRagdoll();
 

@@ -9,11 +9,11 @@ public class Increaser : MonoBehaviour
     {
         if (!_col.CompareTag("Player")) return;
 
-        RagdollHelper _ph = _col.GetComponent<RagdollHelper>();
-        if (_ph == null) return;
+        RagdollHelper helper = _col.GetComponent<RagdollHelper>();
+        if (helper == null) return;
 
-        if (_ph.Part != ERagdollPart.SPINE) return;
-        _ph.ChangeScale(false);
+        if (helper.Part != ERagdollPart.SPINE) return;
+        helper.ChangeScale(false);
 
 
     }

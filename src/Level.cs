@@ -118,8 +118,8 @@ public class Level : MonoBehaviourSingleton<Level>
 		MovingAreas = new List<MovingArea>();
 		MovingAreas.AddRange(this.gameObject.GetComponentsInChildren<MovingArea>());
 
-		MeshRenderer[] renderers1 = GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer renderer in renderers1)
+		MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+		foreach (MeshRenderer renderer in renderers)
 		{
 			// Renderers whose names contain Shield, Group001 or Item keep their own materials.
 			if (renderer.name.Contains("Shield"))
@@ -165,9 +165,9 @@ public class Level : MonoBehaviourSingleton<Level>
 		}
 	}
 
-	public static string GetLocationName(string _type)
+	public static string GetLocationName(string _location)
 	{
 		// Underscores become spaces, so "Old_Town" shows as "Old Town".
-		return _type.ToString().Replace("_", " ");
+		return _location.Replace("_", " ");
 	}
 }
