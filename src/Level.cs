@@ -152,8 +152,8 @@ public class Level : MonoBehaviourSingleton<Level>
 	{
 		// Listeners such as lifts reset before the ragdoll drag is applied.
 		OnChangeSystem.Invoke();
-		// Covers parts 0 to 5, HEAD through HIP, through the first helper of each part.
-		for (int i = 0; i < 6; i++)
+		// Covers every part, HEAD through HIP, through the first helper of each part.
+		for (int i = 0; i < (int)ERagdollPart.COUNT; i++)
 		{
 			RagdollHelper helper = RagdollHelper.GetHelper((ERagdollPart)i);
 			if (helper == null)
