@@ -64,7 +64,7 @@ public class RagdollHelper : MonoBehaviour
 			this.transform.localPosition = this.InitPosition;
 			this.transform.localEulerAngles = this.InitRotation;
 			if (this.ScaleState != 0) {
-				this.ChangeScale(this.ScaleState == -1 ? false : true);
+				this.ChangeScale(this.ScaleState != -1);
                 this.ScaleState = 0;
 				this.ScaleTime = 3;
             }
@@ -173,7 +173,7 @@ public class RagdollHelper : MonoBehaviour
 			ScaleTime -= Time.deltaTime;
 			// Scale changes revert after 3 seconds.
 			if (ScaleTime <= 0) {
-				ChangeScale(ScaleState == -1 ? false : true);
+				ChangeScale(ScaleState != -1);
 				this.ScaleState = 0;
 				ScaleTime = 3;
 			}
